@@ -1,0 +1,293 @@
+using UnityEngine;
+
+/// <summary>
+/// Drives one card animal toward the active food matching its animalType, and walks it back to its
+/// parent anchor when that food is gone.
+/// </summary>
+public class AnimalsAI3 : MonoBehaviour
+{
+    raycastObj rayObj;
+    Animator anim;
+    public float rotationSpeed;
+    public float speed;
+    private RaycastHit hit;
+    public int animalType;
+    public MainData data;
+    Transform basePos;
+
+    Transform _transform;
+    Transform target;
+    public float distance = 5f;
+    public bool detected;
+    public bool moving = true;
+
+    /// <summary>
+    /// State hashes compared against shortNameHash; that property holds the hash of the name
+    /// without the layer prefix, so the "Base Layer." part matters here.
+    /// </summary>
+    static int ambilPisang = Animator.StringToHash("Base Layer.makan_pisang");
+    static int ground = Animator.StringToHash("Base Layer.ground");
+    static int diam = Animator.StringToHash("Base Layer.diam");
+    static int diam1 = Animator.StringToHash("Base Layer.diam1");
+    static int makan = Animator.StringToHash("Base Layer.makan");
+
+    AnimatorStateInfo cuurentBaseState;
+    Quaternion diffRotation;
+
+    void Start()
+    {
+        // Expects the raycastObj and Animator on the first child, and the food-walk target as the
+        // parent's second child.
+        rayObj = transform.GetChild(0).GetComponent<raycastObj>();
+        anim = transform.GetChild(0).GetComponent<Animator>();
+        data = GameObject.Find("ARCamera").GetComponent<MainData>();
+
+        anim.SetBool("idle", true);
+        _transform = transform;
+        basePos = _transform.parent;
+        target = _transform.parent.GetChild(1);
+    }
+
+    void LateUpdate()
+    {
+        // While chasing food the scripted AnimalControl is turned off so the two do not fight over
+        // the transform, and the parent scale is held at one.
+        if (detected)
+        {
+            transform.GetComponent<AnimalControl>().enabled = false;
+            transform.parent.localScale= new Vector3(1,1,1);
+        }
+        else
+        {
+            transform.GetComponent<AnimalControl>().enabled = true;
+        }
+
+        // Strips pitch and roll every frame so LookRotation toward food at another height never
+        // tilts the animal.
+        transform.localEulerAngles = new Vector3(0f, _transform.localEulerAngles.y, 0f);
+
+        // Each animalType maps to one food slot in MainData.foodActive and data.foodObj; types not
+        // listed here never react to food.
+        if (animalType == 12)
+        {
+            cuurentBaseState = anim.GetCurrentAnimatorStateInfo(0);
+
+            // When both food slots 0 and 8 are active, slot 0 wins.
+            if ((MainData.foodActive[0] && detected) || (MainData.foodActive[8] && detected))
+            {
+     
+                // While the banana-taking state plays, the animal is left alone so that animation
+                // is not cut short.
+                if (animalType != 12 || cuurentBaseState.shortNameHash != ambilPisang)
+                {
+                    if (MainData.foodActive[0] && !MainData.foodActive[8])
+                    {
+                        lookAndMove(data.foodObj[0].transform);
+                    }
+                    else if (MainData.foodActive[8] && !MainData.foodActive[0])
+                    {
+                        lookAndMove(data.foodObj[8].transform);
+                    }
+                    else if (MainData.foodActive[8] && MainData.foodActive[0])
+                    {
+                        lookAndMove(data.foodObj[0].transform);
+                    }
+                }
+            }
+            else
+            {
+                if (animalType != 12 || cuurentBaseState.shortNameHash != ambilPisang)
+                {
+                    backtoPosition();
+                }
+            }
+
+        }
+
+        else if (animalType == 16)
+        {
+            // Unlike the other types, this one does not require detected before moving to its
+            // food.
+            if (MainData.foodActive[1])
+            {
+                lookAndMove(data.foodObj[1].transform);
+            }
+            else
+            {
+                backtoPosition();
+            }
+        }
+        else if (animalType == 18)
+        {
+            if (MainData.foodActive[2] && detected)
+            {
+                lookAndMove(data.foodObj[2].transform);
+            }
+            else
+            {
+                backtoPosition();
+            }
+        }
+        else if (animalType == 5)
+        {
+            // Type 5 reads the state here because lookAndMove and backtoPosition test its ground,
+            // diam, diam1 and makan states before turning or moving.
+            cuurentBaseState = anim.GetCurrentAnimatorStateInfo(0);
+            if (MainData.foodActive[3] && detected)
+            {
+                lookAndMove(data.foodObj[3].transform);
+            }
+            else
+            {
+                backtoPosition();
+            }
+        }
+        else if (animalType == 1 || animalType == 3 || animalType == 11 || animalType == 21)
+        {
+            if (MainData.foodActive[4] && detected)
+            {
+                lookAndMove(data.foodObj[4].transform);
+            }
+            else
+            {
+                backtoPosition();
+            }
+        }
+        else if (animalType == 0 || animalType == 6 || animalType == 10 || animalType == 8)
+        {
+            if (MainData.foodActive[5] && detected)
+            {
+                lookAndMove(data.foodObj[5].transform);
+            }
+            else
+            {
+                backtoPosition();
+            }
+        }
+        else if (animalType == 17)
+        {
+            if (MainData.foodActive[6] && detected)
+            {
+                lookAndMove(data.foodObj[6].transform);
+            }
+            else
+            {
+                backtoPosition();
+            }
+        }
+        else if (animalType == 2 || animalType == 4 || animalType == 7 || animalType == 15 || animalType == 20 || animalType == 24 || animalType == 25)
+        {
+            if (MainData.foodActive[7] && detected)
+            {
+                lookAndMove(data.foodObj[7].transform);
+            }
+            else
+            {
+                backtoPosition();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Moves the shared target onto the food; within distance it plays eat, otherwise walk, and it
+    /// sidesteps when rayObj reports something in front.
+    /// </summary>
+    void lookAndMove(Transform foodItem)
+    {
+        target.position = foodItem.position;
+        if (Vector3.Distance(_transform.position, foodItem.position) < distance)
+        {
+            if (animalType != 12 || cuurentBaseState.shortNameHash != ambilPisang)
+            {
+                anim.SetBool("eat", true);
+                anim.SetBool("walk", false);
+                anim.SetBool("idle", false);
+            }
+
+            if (!rayObj.frontFood)
+            {
+                // For type 5, turning is held off while it is in a ground, rest or eating state.
+                if(animalType != 5 || (cuurentBaseState.shortNameHash != ground && cuurentBaseState.shortNameHash != diam && cuurentBaseState.shortNameHash != diam1 && cuurentBaseState.shortNameHash != makan))
+                {
+                    // LookRotation uses self minus target, so the model's forward axis is taken to
+                    // face away from the food.
+                    Quaternion targetRotation = Quaternion.LookRotation(_transform.position - target.position);
+                    _transform.rotation = Quaternion.Slerp(_transform.rotation, targetRotation, Time.deltaTime * rotationSpeed);
+                }
+            }
+        }
+        else
+        {
+            anim.SetBool("idle", false);
+            anim.SetBool("walk", true);
+            anim.SetBool("eat", false);
+
+            if (!rayObj.frontEnemy)
+            {
+                if(animalType != 5 || (cuurentBaseState.shortNameHash != ground && cuurentBaseState.shortNameHash != diam && cuurentBaseState.shortNameHash != diam1 && cuurentBaseState.shortNameHash != makan))
+                {
+                    Quaternion targetRotation = Quaternion.LookRotation(_transform.position - target.position);
+                    _transform.rotation = Quaternion.Slerp(_transform.rotation, targetRotation, Time.deltaTime * rotationSpeed);
+                    _transform.position = Vector3.MoveTowards(_transform.position, target.position, speed * Time.deltaTime);
+                }
+            }
+            else
+            {
+                // Local x of the target decides the sidestep side: 2 degrees of turn and a 0.1
+                // unit step back each frame, not scaled by deltaTime.
+                Vector3 target1 = transform.InverseTransformPoint(target.position);
+
+                if (target1.x < 0.0)
+                {
+                    transform.Rotate(0, -2, 0);
+                    transform.Translate(0, 0, -0.1f);
+                }
+                else if (target1.x > 0.0)
+                {
+                    transform.Rotate(0, 2, 0);
+                    transform.Translate(0, 0, -0.1f);
+                }
+                else
+                {
+                    print("Object is directly ahead");
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Walks back to the parent anchor; within 1 unit it counts as home and switches to idle.
+    /// </summary>
+    void backtoPosition()
+    {
+        if (Vector3.Distance(_transform.position, basePos.position) > 1f)
+        {
+            if (detected)
+            {
+                // Clearing detected here means food must be detected again before the animal
+                // leaves its anchor once more.
+                detected = false;
+            }
+
+            if (animalType != 5 || (cuurentBaseState.shortNameHash != ground && cuurentBaseState.shortNameHash != diam && cuurentBaseState.shortNameHash != diam1 && cuurentBaseState.shortNameHash != makan))
+            {
+                diffRotation = Quaternion.LookRotation(_transform.position - basePos.position);
+                _transform.rotation = Quaternion.Slerp(_transform.rotation, diffRotation, Time.deltaTime * rotationSpeed);
+                _transform.position = Vector3.MoveTowards(_transform.position, basePos.position, speed * Time.deltaTime);
+            }
+
+            anim.SetBool("eat", false);
+            anim.SetBool("walk", true);
+            anim.SetBool("idle", false);
+        }
+        else
+        {
+            if (animalType != 12 || cuurentBaseState.shortNameHash != ambilPisang)
+            {
+                anim.SetBool("idle", true);
+                anim.SetBool("walk", false);
+                anim.SetBool("eat", false);
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Holds the Text components set in the Inspector.
+/// </summary>
+public class textEditObject : MonoBehaviour
+{
+    public Text[] textObject;
+
+}
