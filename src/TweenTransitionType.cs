@@ -1,0 +1,9 @@
+/// <summary>
+/// How a BasicUIObject moves between its states; NONE runs no tween.
+/// </summary>
+public enum TweenTransitionType
+{
+    NONE,
+    MOVING,
+    SCALING
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Names a BasicUIObjectData group.
+/// </summary>
+public enum UIType
+{
+    NONE
+}
