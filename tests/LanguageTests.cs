@@ -6,8 +6,6 @@ using Xunit;
 
 public class LanguageTests
 {
-    static readonly string[] Names = { "Ant", "Bear", "Cow", "Dog", "Elephant", "Frog", "Giraffe", "Horse", "Iguana", "Jellyfish", "Kangaroo", "Lion", "Monkey", "Narwhal", "Octopus", "Pig", "Queenbee", "Rabbit", "Snake", "Turtle", "Urial", "Vulture", "Whale", "Xrayfish", "Yak", "Zebra" };
-
     /// <summary>The AR library scene's language objects: MainDataAnimal with changelanguagebtn, narration, analytics, flags, a TextUI.</summary>
     class Scene
     {
@@ -15,6 +13,7 @@ public class LanguageTests
 
         public Scene(int uiIdx = 14)
         {
+            var names = JsonUtility.FromJson<textData>(File.ReadAllText(Host.Info("LanguageDataenglish.txt"))).ANIMAL_NAME;
             PlayerHost.BuildScene(() =>
             {
                 Host.Obj("GoogleAnalytic", null, typeof(GoogleAnalyticsV3));
@@ -29,8 +28,8 @@ public class LanguageTests
                 vo.MD = md; vo.NameGradeContain = new[] { "3rdGrade" };
                 md._vMc = vo;
                 md.menu = Enumerable.Range(0, 8).Select(i => Host.Obj("Menu" + i)).ToArray();
-                md.ASAnimal = Names.Select(n => Host.Add<AudioSource>("Sound" + n)).ToArray();
-                md.animData = Names.Select(n => new AnimData { Name = n, TitleName = "", Desc = "" }).ToArray();
+                md.ASAnimal = names.Select(n => Host.Add<AudioSource>("Sound" + n)).ToArray();
+                md.animData = names.Select(n => new AnimData { Name = n, TitleName = "", Desc = "" }).ToArray();
                 md.PosObj = Host.Obj("PosObj").transform;
                 title = Host.Add<Text>("Title", Host.Obj("Panel", md.PosObj).transform);
                 md.flag = Host.Obj("Flag").transform;
