@@ -121,9 +121,7 @@ public class CaptureAndScreenRecordManagerRev : MonoBehaviour,IPointerDownHandle
         }
         else
         {
-            // This path starts recording without the UI switch and isRecord flag that StartRecord
-            // sets.
-            StartRecording();
+            StartRecord();
         }
     }
 
