@@ -361,8 +361,8 @@ public class checkSpelling : MonoBehaviour, IHasChanged
     }
     public void nextStage()
     {
-        // levelQuiz stops increasing after 11.
-        if (levelQuiz <= 10)
+        // levelQuiz stops at 10, the last round.
+        if (levelQuiz < 10)
         {
             posStage++;
             levelQuiz++;
