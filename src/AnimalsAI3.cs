@@ -22,8 +22,7 @@ public class AnimalsAI3 : MonoBehaviour
     public bool moving = true;
 
     /// <summary>
-    /// State hashes compared against shortNameHash; that property holds the hash of the name
-    /// without the layer prefix, so the "Base Layer." part matters here.
+    /// Full-path state hashes ("Base Layer." and the state name), compared against fullPathHash.
     /// </summary>
     static int ambilPisang = Animator.StringToHash("Base Layer.makan_pisang");
     static int ground = Animator.StringToHash("Base Layer.ground");
@@ -78,7 +77,7 @@ public class AnimalsAI3 : MonoBehaviour
      
                 // While the banana-taking state plays, the animal is left alone so that animation
                 // is not cut short.
-                if (animalType != 12 || cuurentBaseState.shortNameHash != ambilPisang)
+                if (animalType != 12 || cuurentBaseState.fullPathHash != ambilPisang)
                 {
                     if (MainData.foodActive[0] && !MainData.foodActive[8])
                     {
@@ -96,7 +95,7 @@ public class AnimalsAI3 : MonoBehaviour
             }
             else
             {
-                if (animalType != 12 || cuurentBaseState.shortNameHash != ambilPisang)
+                if (animalType != 12 || cuurentBaseState.fullPathHash != ambilPisang)
                 {
                     backtoPosition();
                 }
@@ -197,7 +196,7 @@ public class AnimalsAI3 : MonoBehaviour
         target.position = foodItem.position;
         if (Vector3.Distance(_transform.position, foodItem.position) < distance)
         {
-            if (animalType != 12 || cuurentBaseState.shortNameHash != ambilPisang)
+            if (animalType != 12 || cuurentBaseState.fullPathHash != ambilPisang)
             {
                 anim.SetBool("eat", true);
                 anim.SetBool("walk", false);
@@ -207,7 +206,7 @@ public class AnimalsAI3 : MonoBehaviour
             if (!rayObj.frontFood)
             {
                 // For type 5, turning is held off while it is in a ground, rest or eating state.
-                if(animalType != 5 || (cuurentBaseState.shortNameHash != ground && cuurentBaseState.shortNameHash != diam && cuurentBaseState.shortNameHash != diam1 && cuurentBaseState.shortNameHash != makan))
+                if(animalType != 5 || (cuurentBaseState.fullPathHash != ground && cuurentBaseState.fullPathHash != diam && cuurentBaseState.fullPathHash != diam1 && cuurentBaseState.fullPathHash != makan))
                 {
                     // LookRotation uses self minus target, so the model's forward axis is taken to
                     // face away from the food.
@@ -224,7 +223,7 @@ public class AnimalsAI3 : MonoBehaviour
 
             if (!rayObj.frontEnemy)
             {
-                if(animalType != 5 || (cuurentBaseState.shortNameHash != ground && cuurentBaseState.shortNameHash != diam && cuurentBaseState.shortNameHash != diam1 && cuurentBaseState.shortNameHash != makan))
+                if(animalType != 5 || (cuurentBaseState.fullPathHash != ground && cuurentBaseState.fullPathHash != diam && cuurentBaseState.fullPathHash != diam1 && cuurentBaseState.fullPathHash != makan))
                 {
                     Quaternion targetRotation = Quaternion.LookRotation(_transform.position - target.position);
                     _transform.rotation = Quaternion.Slerp(_transform.rotation, targetRotation, Time.deltaTime * rotationSpeed);
@@ -269,7 +268,7 @@ public class AnimalsAI3 : MonoBehaviour
                 detected = false;
             }
 
-            if (animalType != 5 || (cuurentBaseState.shortNameHash != ground && cuurentBaseState.shortNameHash != diam && cuurentBaseState.shortNameHash != diam1 && cuurentBaseState.shortNameHash != makan))
+            if (animalType != 5 || (cuurentBaseState.fullPathHash != ground && cuurentBaseState.fullPathHash != diam && cuurentBaseState.fullPathHash != diam1 && cuurentBaseState.fullPathHash != makan))
             {
                 diffRotation = Quaternion.LookRotation(_transform.position - basePos.position);
                 _transform.rotation = Quaternion.Slerp(_transform.rotation, diffRotation, Time.deltaTime * rotationSpeed);
@@ -282,7 +281,7 @@ public class AnimalsAI3 : MonoBehaviour
         }
         else
         {
-            if (animalType != 12 || cuurentBaseState.shortNameHash != ambilPisang)
+            if (animalType != 12 || cuurentBaseState.fullPathHash != ambilPisang)
             {
                 anim.SetBool("idle", true);
                 anim.SetBool("walk", false);

@@ -13,7 +13,7 @@ public class BananaController : MonoBehaviour {
 	private AnimatorStateInfo cuurentBaseState;
 
 	/// <summary>
-	/// Full-path hashes; LateUpdate compares them against shortNameHash.
+	/// Full-path hashes; LateUpdate compares them against fullPathHash.
 	/// </summary>
 	static int ambilPisang=Animator.StringToHash("Base Layer.diam_ambil_pisang");
 	static int makanPisang=Animator.StringToHash("Base Layer.makan_pisang");
@@ -74,12 +74,12 @@ public class BananaController : MonoBehaviour {
 	void LateUpdate(){
 		cuurentBaseState = anim.GetCurrentAnimatorStateInfo(0);
 
-		if (cuurentBaseState.shortNameHash==ambilPisang && bananaActive ) {
+		if (cuurentBaseState.fullPathHash==ambilPisang && bananaActive ) {
 			
 			bananaActive=false;
 			banana.SetActive(false);
 		}
-		if (cuurentBaseState.shortNameHash==makanPisang && !bananaActive ) {
+		if (cuurentBaseState.fullPathHash==makanPisang && !bananaActive ) {
 			
 			bananaActive=true;
 			banana.SetActive(true);

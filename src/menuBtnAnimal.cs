@@ -222,7 +222,7 @@ public class menuBtnAnimal : MonoBehaviour {
             pathdata = "file://" + pathh;
         }
 
-        UnityWebRequest wwwData = new UnityWebRequest(pathdata + "LanguageData" + language + ".txt");
+        UnityWebRequest wwwData = UnityWebRequest.Get(pathdata + "LanguageData" + language + ".txt");
         yield return wwwData.SendWebRequest();
 
         // Only HTTP errors are checked; an unreadable file still reaches FromJson.

@@ -1,5 +1,6 @@
-// Stand-in for Unity's physics and event system: box colliders, Raycast (nearest hit), trigger
-// stay and exit; EventSystem, PointerEventData, ExecuteEvents and the pointer handler interfaces.
+// Stand-in for Unity's physics and event system: box colliders, Raycast (nearest hit, not the
+// colliders it starts inside), trigger stay and exit; EventSystem, PointerEventData, ExecuteEvents
+// and the pointer handler interfaces.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -71,6 +72,8 @@ namespace UnityEngine
             foreach (var c in Active().Where(c => !c.isTrigger))
             {
                 var b = c.WorldBounds;
+                // A ray does not detect a collider it starts inside.
+                if (origin.x >= b.min.x && origin.x <= b.max.x && origin.y >= b.min.y && origin.y <= b.max.y && origin.z >= b.min.z && origin.z <= b.max.z) continue;
                 if (!Slab(origin, d, b.min, b.max, out float t) || t > maxDistance || t >= best) continue;
                 best = t;
                 hit = new RaycastHit { point = origin + d * t, distance = t, collider = c };
