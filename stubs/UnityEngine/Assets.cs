@@ -231,6 +231,7 @@ namespace UnityEngine
     }
     public class AnimationClip : Object { public float length; }
 
+    [Serializable]
     public class GUIStyle
     {
         public int fontSize;
