@@ -75,6 +75,8 @@ public class GameController : MonoBehaviour
 
         _UIStartGame.Activate();
 
+        GameTimer.Instance.OnTimerEnd += EndGame;
+
         SetGrade();
 
     }
