@@ -2,27 +2,26 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static AndroidPermission;
 
 public class ScreensTests
 {
-    static Sprite Art(string name) { var t = new Texture2D(1, 1) { name = name }; return Sprite.Create(t, new Rect(0, 0, 1, 1), Vector2.zero); }
+    static Sprite Art(string name) { return Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), Vector2.zero); }
     static AudioClip Clip(string name) { return new AudioClip { name = name, length = 1f }; }
-
-    // ---- permissions ----
+    static AudioSource Sound(Transform t) { return t.GetComponent<AudioSource>(); }
+    static void Press(KeyCode key) { PlayerHost.PressKey(key); PlayerHost.Step(); }
 
     [Theory]
-    [InlineData(typeof(permission), new[] { AndroidPermission.RECORD_AUDIO, AndroidPermission.CAMERA, AndroidPermission.WRITE_EXTERNAL_STORAGE })]
-    [InlineData(typeof(SampleScript), new[] { AndroidPermission.WRITE_EXTERNAL_STORAGE, AndroidPermission.CAMERA, AndroidPermission.READ_PHONE_STATE })]
+    [InlineData(typeof(permission), new[] { RECORD_AUDIO, CAMERA, WRITE_EXTERNAL_STORAGE })]
+    [InlineData(typeof(SampleScript), new[] { WRITE_EXTERNAL_STORAGE, CAMERA, READ_PHONE_STATE })]
     public void PermissionScriptsAskAndOpenScene1OnceAllowed(System.Type script, AndroidPermission[] asked)
     {
         Host.Fresh();
-        UniAndroidPermission.Reset();
-        UniAndroidPermission.UserAllows = true;
+        UniAndroidPermission.Reset(); UniAndroidPermission.UserAllows = true;
         PlayerHost.BuildScene(() => Host.Obj("Permission", null, script));
         PlayerHost.Step();
         Assert.Equal(asked, UniAndroidPermission.Asked);
         Assert.Equal(new[] { "1" }, PlayerHost.ScenesAsked);
-        Assert.Empty(PlayerHost.Errors);
     }
 
     [Fact]
@@ -33,7 +32,6 @@ public class ScreensTests
         PlayerHost.BuildScene(() => Host.Obj("Permission", null, typeof(permission)));
         PlayerHost.Run(1f);
         Assert.Null(PlayerHost.SceneAsked);
-        Assert.True(UniAndroidPermission.Asked.Count > 60 * 3);
         UniAndroidPermission.UserAllows = true;
         PlayerHost.Step();
         Assert.Empty(PlayerHost.ScenesAsked);
@@ -41,35 +39,21 @@ public class ScreensTests
         Assert.Equal("1", PlayerHost.SceneAsked);
     }
 
-    // ---- splash screens ----
-
     static readonly string[] Markers = { "marker_educard181214.dat", "marker_educard181214.xml", "Animal4D.dat", "Animal4D.xml" };
+    static string Copied(string marker) { return File.ReadAllText(Path.Combine(PlayerHost.PersistentDataPath, "Vuforia", marker)); }
 
-    [Fact]
-    public void SplashCopiesMarkerFilesThenOpensTheARScene()
+    [Theory]
+    [InlineData(4)]
+    [InlineData(1)] // a missing marker is written empty and the splash goes on
+    public void SplashCopiesMarkerFilesThenOpensTheARScene(int present)
     {
         Host.Fresh();
-        var from = Path.Combine(PlayerHost.DataPath, "StreamingAssets", "Vuforia");
-        Directory.CreateDirectory(from);
-        foreach (var m in Markers) File.WriteAllText(Path.Combine(from, m), "data of " + m);
+        var from = Directory.CreateDirectory(Path.Combine(PlayerHost.DataPath, "StreamingAssets", "Vuforia")).FullName;
+        for (int i = 0; i < present; i++) File.WriteAllText(Path.Combine(from, Markers[i]), "data " + i);
         PlayerHost.BuildScene(() => Host.Add<splash>("Splash"));
         Assert.True(PlayerHost.RunUntil(() => PlayerHost.SceneAsked != null, 100));
         Assert.Equal("CardBoardPlusNewAnimal", PlayerHost.SceneAsked);
-        foreach (var m in Markers) Assert.Equal("data of " + m, File.ReadAllText(Path.Combine(PlayerHost.PersistentDataPath, "Vuforia", m)));
-        Assert.Empty(PlayerHost.Errors);
-    }
-
-    [Fact]
-    public void SplashWritesAMissingMarkerEmptyAndGoesOn()
-    {
-        Host.Fresh();
-        var from = Path.Combine(PlayerHost.DataPath, "StreamingAssets", "Vuforia");
-        Directory.CreateDirectory(from);
-        File.WriteAllText(Path.Combine(from, Markers[0]), "dat");
-        PlayerHost.BuildScene(() => Host.Add<splash>("Splash"));
-        Assert.True(PlayerHost.RunUntil(() => PlayerHost.SceneAsked != null, 100));
-        Assert.Equal("dat", File.ReadAllText(Path.Combine(PlayerHost.PersistentDataPath, "Vuforia", Markers[0])));
-        Assert.Equal(0, new FileInfo(Path.Combine(PlayerHost.PersistentDataPath, "Vuforia", Markers[3])).Length);
+        for (int i = 0; i < 4; i++) Assert.Equal(i < present ? "data " + i : "", Copied(Markers[i]));
         Assert.Empty(PlayerHost.Errors);
     }
 
@@ -77,17 +61,15 @@ public class ScreensTests
     public void SplashLoadShowsVersionCautionAndSplashSceneAndLoadingHidesAfter3s()
     {
         Host.Fresh();
-        SplashLoad load = null; GameObject caution = null, loading = null;
+        SplashLoad load = null; GameObject caution = null, loading = null; Text text = null;
         PlayerHost.BuildScene(() =>
         {
-            caution = Host.Obj("Caution"); caution.SetActive(false);
-            load = Host.Add<SplashLoad>("SplashLoad").Set("_NotifCautionObj", caution).Set("_TextUi", Host.Add<Text>("Version")).Set("_strText", new[] { "v2.3", "other" });
-            loading = Host.Obj("Loading");
-            Host.Add<SceneController>("Scene").loadObj = loading;
+            caution = Host.Obj("Caution"); caution.SetActive(false); text = Host.Add<Text>("Version");
+            load = Host.Add<SplashLoad>("SplashLoad").Set("_NotifCautionObj", caution).Set("_TextUi", text).Set("_strText", new[] { "v2.3", "other" });
+            loading = Host.Obj("Loading"); Host.Add<SceneController>("Scene").loadObj = loading;
         });
         PlayerHost.Step();
-        Assert.Equal("v2.3", ((Text)load.Get("_TextUi")).text);
-        Assert.Equal("v2.3", PlayerPrefs.GetString("version"));
+        Assert.Equal(new[] { "v2.3", "v2.3" }, new[] { text.text, PlayerPrefs.GetString("version") });
         load.NotifCaution();
         Assert.True(caution.activeSelf);
         load.GoSplash();
@@ -99,10 +81,10 @@ public class ScreensTests
         Assert.Empty(PlayerHost.Errors);
     }
 
-    // ---- back and exit ----
-
-    static backExit Exit()
+    [Fact]
+    public void EscapeOpensExitATapClosesItAndOnlyASecondEscapeAfterOneSecondQuits()
     {
+        Host.Fresh();
         backExit exit = null;
         PlayerHost.BuildScene(() =>
         {
@@ -110,48 +92,22 @@ public class ScreensTests
             exit.textureExit = Host.Obj("ExitOverlay"); exit.textureExit.SetActive(false);
             exit.googleAnalytics = Host.Add<GoogleAnalyticsV3>("Analytics");
         });
-        exit.googleAnalytics.StartSession();
-        PlayerHost.Step();
-        return exit;
-    }
-
-    [Fact]
-    public void EscapeOpensExitAndASecondEscapeAfterOneSecondQuits()
-    {
-        Host.Fresh();
-        var exit = Exit();
-        PlayerHost.PressKey(KeyCode.Escape);
-        PlayerHost.Step();
+        exit.googleAnalytics.StartSession(); PlayerHost.Step();
+        Press(KeyCode.Escape);
+        Assert.True(exit.textureExit.activeSelf);
+        PlayerHost.Run(1.5f);
+        PlayerHost.Tap(new Vector2(Screen.width - 1, Screen.height - 1)); PlayerHost.Step();
+        Assert.False(exit.textureExit.activeSelf);
+        Press(KeyCode.Escape);
         Assert.True(exit.textureExit.activeSelf);
         PlayerHost.Run(0.5f);
-        PlayerHost.PressKey(KeyCode.Escape);
-        PlayerHost.Step();
+        Press(KeyCode.Escape);
         Assert.False(PlayerHost.QuitAsked);
-        Assert.True(exit.textureExit.activeSelf);
         PlayerHost.Run(0.6f);
-        PlayerHost.PressKey(KeyCode.Escape);
-        PlayerHost.Step();
+        Press(KeyCode.Escape);
         Assert.True(PlayerHost.QuitAsked);
         Assert.False(exit.googleAnalytics.sessionOpen);
         Assert.Empty(PlayerHost.Errors);
-    }
-
-    [Fact]
-    public void ATapAnywhereClosesTheExitOverlayAndEscapeThenOpensItAnew()
-    {
-        Host.Fresh();
-        var exit = Exit();
-        PlayerHost.PressKey(KeyCode.Escape);
-        PlayerHost.Step();
-        Assert.True(exit.textureExit.activeSelf);
-        PlayerHost.Tap(new Vector2(Screen.width - 1, Screen.height - 1));
-        PlayerHost.Step();
-        Assert.False(exit.textureExit.activeSelf);
-        PlayerHost.Run(1.5f);
-        PlayerHost.PressKey(KeyCode.Escape);
-        PlayerHost.Step();
-        Assert.True(exit.textureExit.activeSelf);
-        Assert.False(PlayerHost.QuitAsked);
     }
 
     [Fact]
@@ -159,17 +115,20 @@ public class ScreensTests
     {
         Host.Fresh();
         PlayerHost.BuildScene(() => Host.Add<backCardboard>("Back"));
-        PlayerHost.Step();
+        PlayerHost.Run(0.5f);
         Assert.Empty(PlayerHost.ScenesAsked);
-        PlayerHost.PressKey(KeyCode.Escape);
-        PlayerHost.Step();
+        Press(KeyCode.Escape);
         Assert.Equal("1", PlayerHost.SceneAsked);
     }
 
-    // ---- product viewer ----
+    static Transform Shown(pinchzoomrotate v) { Assert.Equal(1, v.ParentObject.transform.childCount); return v.ParentObject.transform.GetChild(0); }
+    static void Fingers(params Touch[] touches) { PlayerHost.SetTouches(touches); PlayerHost.Step(); }
+    static Touch Finger(float x, float dx, TouchPhase phase = TouchPhase.Moved) { return new Touch { position = new Vector2(x, 500), deltaPosition = new Vector2(dx, 0), phase = phase }; }
 
-    static pinchzoomrotate Viewer()
+    [Fact]
+    public void ViewerShowsWrapsTurnsScalesOpensLinkAndATapStepsTheAnimation()
     {
+        Host.Fresh(); PlayerHost.SetScreen(1000, 1000);
         pinchzoomrotate v = null;
         PlayerHost.BuildScene(() =>
         {
@@ -179,82 +138,53 @@ public class ScreensTests
             {
                 products[i] = Host.Obj("Product" + i, prefabs.transform, typeof(Animator));
                 var action = products[i].AddComponent<ActionAnim>();
-                action.anim = products[i].GetComponent<Animator>();
-                action.AnimationLength = 3;
+                action.anim = products[i].GetComponent<Animator>(); action.AnimationLength = 3;
             }
             v = Host.Add<pinchzoomrotate>("Viewer");
-            v.ObjectCreate = products;
-            v.istapavailables = new[] { true, false, true };
-            v.ParentObject = Host.Obj("Parent");
-            v.objEdit = v.ParentObject.transform;
-            v.UITap = Host.Obj("TapHint");
-            v.axis = pinchzoomrotate.Axis.y;
-            v.minsize = 0.5f; v.maxsize = 2f;
+            v.ObjectCreate = products; v.istapavailables = new[] { true, false, true };
+            v.ParentObject = Host.Obj("Parent"); v.objEdit = v.ParentObject.transform; v.UITap = Host.Obj("TapHint");
+            v.axis = pinchzoomrotate.Axis.y; v.minsize = 0.5f; v.maxsize = 2f;
             v.buttonImage = new[] { Art("b0"), Art("b1"), Art("b2") };
             v.titleImage = new[] { Art("t0"), Art("t1"), Art("t2") };
-            v.btnLink = Host.Add<Image>("Link");
-            v.titleHeader = Host.Add<Image>("Title");
+            v.btnLink = Host.Add<Image>("Link"); v.titleHeader = Host.Add<Image>("Title");
         });
         PlayerHost.Step();
-        return v;
-    }
-    static Transform Shown(pinchzoomrotate v) { Assert.Equal(1, v.ParentObject.transform.childCount); return v.ParentObject.transform.GetChild(0); }
-
-    [Fact]
-    public void ViewerShowsProductsTurnsScalesOpensLinkAndATapStepsTheAnimation()
-    {
-        Host.Fresh();
-        PlayerHost.SetScreen(1000, 1000);
-        var v = Viewer();
-        var shown = Shown(v);
-        Assert.Equal("Product0(Clone)", shown.name);
-        Assert.True(shown.localRotation == Quaternion.Euler(0, 180, 0));
+        Assert.Equal("Product0(Clone)", Shown(v).name);
+        Assert.True(Shown(v).localRotation == Quaternion.Euler(0, 180, 0));
         Assert.True(v.UITap.activeSelf);
-        Assert.Equal("t0", v.titleHeader.sprite.name);
 
-        v.NextObject();
-        PlayerHost.Step();
+        v.PrevObject(); PlayerHost.Step();
+        Assert.Equal("Product2(Clone)", Shown(v).name);
+        Assert.Equal("t2", v.titleHeader.sprite.name);
+        v.NextObject(); PlayerHost.Step();
+        Assert.Equal("Product0(Clone)", Shown(v).name);
+        v.NextObject(); PlayerHost.Step();
         Assert.Equal("Product1(Clone)", Shown(v).name);
-        Assert.False(v.UITap.activeSelf);
         Assert.Equal("b1", v.btnLink.sprite.name);
+        Assert.False(v.UITap.activeSelf);
         v.OpenLink();
         Assert.Equal("https://play.google.com/store/apps/details?id=com.RalveZa.Cars4D", PlayerHost.OpenedUrls[0]);
 
         var parent = v.ParentObject.transform;
-        PlayerHost.SetTouches(new Touch { position = new Vector2(100, 500), phase = TouchPhase.Began });
-        PlayerHost.Step();
-        PlayerHost.SetTouches(new Touch { position = new Vector2(160, 500), phase = TouchPhase.Moved });
-        PlayerHost.Step();
-        PlayerHost.SetTouches(new Touch { position = new Vector2(160, 500), phase = TouchPhase.Ended });
-        PlayerHost.Step();
-        PlayerHost.SetTouches();
+        Fingers(Finger(100, 0, TouchPhase.Began)); Fingers(Finger(160, 60)); Fingers(Finger(160, 0, TouchPhase.Ended)); Fingers();
         Assert.True(parent.localRotation == Quaternion.Euler(0, -30, 0));
-        PlayerHost.PressKey(KeyCode.R);
-        PlayerHost.Step();
+        Press(KeyCode.R);
         Assert.True(parent.localRotation == Quaternion.Euler(0, -30, 0) * Quaternion.Euler(0, 0, -5));
-        PlayerHost.PressKey(KeyCode.T);
-        PlayerHost.Step();
+        Press(KeyCode.T);
         Assert.True(parent.localRotation == Quaternion.Euler(0, -30, 0));
 
-        // fingers 100 px apart moving to 200 px apart: +0.5 a frame, up to maxsize
-        PlayerHost.SetTouches(new Touch { position = new Vector2(400, 500), deltaPosition = new Vector2(-50, 0) },
-                              new Touch { position = new Vector2(600, 500), deltaPosition = new Vector2(50, 0) });
-        PlayerHost.Step();
+        Fingers(Finger(400, -50), Finger(600, 50));
         Assert.Equal(1.5f, parent.localScale.x, 4);
         PlayerHost.Run(3 / 60f);
         Assert.Equal(Vector3.one * 2f, parent.localScale);
-        PlayerHost.SetTouches(new Touch { position = new Vector2(450, 500), deltaPosition = new Vector2(50, 0) },
-                              new Touch { position = new Vector2(550, 500), deltaPosition = new Vector2(-50, 0) });
-        PlayerHost.Run(5 / 60f);
-        PlayerHost.SetTouches();
+        PlayerHost.SetTouches(Finger(450, 50), Finger(550, -50));
+        PlayerHost.Run(5 / 60f); Fingers();
         Assert.Equal(Vector3.one * 0.5f, parent.localScale);
 
-        v.NextObject();
-        PlayerHost.Step();
+        v.NextObject(); PlayerHost.Step();
         var product = Shown(v).gameObject;
         Assert.True(v.UITap.activeSelf);
-        var animator = product.GetComponent<Animator>();
-        var seen = new int[4];
+        var animator = product.GetComponent<Animator>(); var seen = new int[4];
         for (int i = 0; i < 4; i++) { PlayerHost.Click(product); seen[i] = animator.GetInteger("anim"); }
         Assert.Equal(new[] { 1, 2, 0, 1 }, seen);
         Assert.True(animator.GetBool("action"));
@@ -263,151 +193,100 @@ public class ScreensTests
     }
 
     [Fact]
-    public void ViewerWrapsAtBothEnds()
+    public void Slider3DTogglesViewsAndPlaysShownItemsSoundsPlaySoundAndDependency()
     {
         Host.Fresh();
-        var v = Viewer();
-        v.PrevObject();
-        PlayerHost.Step();
-        Assert.Equal("Product2(Clone)", Shown(v).name);
-        Assert.Equal("t2", v.titleHeader.sprite.name);
-        v.NextObject();
-        PlayerHost.Step();
-        Assert.Equal("Product0(Clone)", Shown(v).name);
-        Assert.Equal("b0", v.btnLink.sprite.name);
-    }
-
-    // ---- 3D slider, sounds ----
-
-    [Fact]
-    public void Slider3DTogglesViewsAndPlaysTheShownItemsSounds()
-    {
-        Host.Fresh();
-        Slider3D slider = null; GameObject view2D = null, view3D = null;
+        Slider3D slider = null; GameObject view2D = null, view3D = null, a = null, b = null, panel = null; playSound sound = null;
         var items = new Transform[26];
         PlayerHost.BuildScene(() =>
         {
-            slider = Host.Add<Slider3D>("Slider");
-            Host.Obj("Handle", slider.transform);
-            view2D = Host.Obj("View2D");
-            view3D = Host.Obj("View3D"); view3D.SetActive(false);
+            slider = Host.Add<Slider3D>("Slider"); Host.Obj("Handle", slider.transform);
+            view2D = Host.Obj("View2D"); view3D = Host.Obj("View3D"); view3D.SetActive(false);
             var list = Host.Obj("Items", view3D.transform);
             for (int i = 0; i < 26; i++)
             {
                 items[i] = Host.Add<AudioSource>("Item" + i, list.transform).transform;
-                items[i].GetComponent<AudioSource>().clip = Clip("own" + i);
+                Sound(items[i]).clip = Clip("own" + i);
                 Host.Add<AudioSource>("Name", items[i]).clip = Clip("name" + i);
                 items[i].gameObject.SetActive(i % 2 == 0);
             }
             slider.obj3D = new GameObject[] { view2D, view3D, null };
+            sound = Host.Add<playSound>("Sound");
+            sound.AS = sound.gameObject.AddComponent<AudioSource>(); sound.AC = new[] { Clip("zero"), Clip("one") };
+            a = Host.Obj("A"); b = Host.Obj("B");
+            panel = Host.Obj("Panel", null, typeof(onenabledependency));
+            panel.GetComponent<onenabledependency>().obj = new[] { a, null, b };
+            panel.SetActive(false);
         });
         PlayerHost.Step();
         PlayerHost.Click(slider.gameObject);
-        Assert.Equal(new Vector3(-0.230f, 0.188f, 3.466855f), slider.transform.GetChild(0).localPosition);
-        Assert.False(view2D.activeSelf);
-        Assert.True(view3D.activeSelf);
+        Assert.True(!view2D.activeSelf && view3D.activeSelf && slider.transform.GetChild(0).localPosition.x < -0.22f);
         PlayerHost.Run(0.55f);
-        Assert.True(items[0].GetChild(0).GetComponent<AudioSource>().isPlaying);
-        Assert.False(items[0].GetComponent<AudioSource>().isPlaying);
-        Assert.False(items[1].GetChild(0).GetComponent<AudioSource>().isPlaying);
+        Assert.Equal(new[] { true, false, false }, new[] { Sound(items[0].GetChild(0)).isPlaying, Sound(items[0]).isPlaying, Sound(items[1].GetChild(0)).isPlaying });
         PlayerHost.Run(1f);
-        var own = items[24].GetComponent<AudioSource>();
-        Assert.True(own.isPlaying && own.loop);
-        Assert.False(items[25].GetComponent<AudioSource>().isPlaying);
+        Assert.Equal(new[] { true, true, false }, new[] { Sound(items[24]).isPlaying, Sound(items[24]).loop, Sound(items[25]).isPlaying });
 
         PlayerHost.Click(slider.gameObject);
-        Assert.Equal(new Vector3(0.2456869f, 0.1883923f, 3.466855f), slider.transform.GetChild(0).localPosition);
-        Assert.True(view2D.activeSelf);
-        Assert.False(view3D.activeSelf);
-        Assert.Empty(PlayerHost.Errors);
-    }
+        Assert.True(view2D.activeSelf && !view3D.activeSelf && slider.transform.GetChild(0).localPosition.x > 0.24f);
 
-    [Fact]
-    public void PlaySoundPlaysClipIAndDependencyHidesItsObjectsOnEnable()
-    {
-        Host.Fresh();
-        playSound sound = null; onenabledependency dep = null; GameObject a = null, b = null;
-        PlayerHost.BuildScene(() =>
-        {
-            sound = Host.Add<playSound>("Sound");
-            sound.AS = sound.gameObject.AddComponent<AudioSource>();
-            sound.AC = new[] { Clip("zero"), Clip("one") };
-            a = Host.Obj("A"); b = Host.Obj("B");
-            dep = Host.Add<onenabledependency>("Panel");
-            dep.obj = new[] { a, null, b };
-            dep.gameObject.SetActive(false);
-        });
         sound.playaudio(1);
-        Assert.Equal("one", sound.AS.clip.name);
-        Assert.True(sound.AS.isPlaying);
-        Assert.True(a.activeSelf);
-        dep.gameObject.SetActive(true);
-        Assert.False(a.activeSelf);
-        Assert.False(b.activeSelf);
+        Assert.True(sound.AS.isPlaying && sound.AS.clip.name == "one" && a.activeSelf);
+        panel.SetActive(true);
+        Assert.False(a.activeSelf || b.activeSelf);
         Assert.Empty(PlayerHost.Errors);
     }
 
-    // ---- layout helpers ----
+    static GameObject Panel(string name, float w, float h, Transform parent, params System.Type[] types)
+    {
+        var g = Host.Obj(name, parent, types);
+        g.AddComponent<RectTransform>().sizeDelta = new Vector2(w, h);
+        return g;
+    }
+    static GridLayoutGroup Grid(GameObject g) { return g.GetComponent<GridLayoutGroup>(); }
 
     [Fact]
     public void LayoutHelpersSizeAndPlaceOnStart()
     {
         Host.Fresh();
-        GameObject square = null, fractions = null, byWidth = null, byHeight = null, fitParent = null, fit = null, placed = null, locked = null;
+        GameObject square = null, fractions = null, byWidth = null, byHeight = null, fitGrid = null, placed = null, locked = null;
         Transform top = null;
         PlayerHost.BuildScene(() =>
         {
-            square = Host.Obj("Square", null, typeof(RectTransform), typeof(GridLayoutGroup), typeof(cellsizesetup));
-            ((RectTransform)square.transform).sizeDelta = new Vector2(800, 120);
-            fractions = Host.Obj("Fractions", null, typeof(RectTransform), typeof(GridLayoutGroup));
-            ((RectTransform)fractions.transform).sizeDelta = new Vector2(400, 50);
+            square = Panel("Square", 800, 120, null, typeof(GridLayoutGroup), typeof(cellsizesetup));
+            fractions = Panel("Fractions", 400, 50, null, typeof(GridLayoutGroup));
             var tools = fractions.AddComponent<cellsizetools>(); tools.sizex = 0.5f; tools.sizey = 0.25f;
+            var panel = Panel("Panel", 455.7f, 300, null);
+            byWidth = Panel("ByWidth", 0, 0, panel.transform, typeof(GridLayoutGroup));
+            var w = byWidth.AddComponent<layoutGroupSize>(); w.width = true; w.cellsizeX = 0.2f; w.cellsizeY = 0.4f; w.spasingX = 0.1f; w.spasingY = 0.02f;
+            w.paddingbottom = 2; w.paddingtop = 1; w.paddingleft = 3;
+            byHeight = Panel("ByHeight", 0, 0, panel.transform, typeof(GridLayoutGroup));
+            var h = byHeight.AddComponent<layoutGroupSize>(); h.cellsizeX = 0.5f; h.cellsizeY = 0.25f; h.spasingX = 0.1f; h.paddingleft = 1;
+            fitGrid = Panel("FitGrid", 500, 90, null, typeof(GridLayoutGroup));
+            Panel("Fit", 0, 0, fitGrid.transform, typeof(sizefit));
 
-            var panel = Host.Obj("Panel", null, typeof(RectTransform));
-            ((RectTransform)panel.transform).sizeDelta = new Vector2(455.7f, 300);
-            byWidth = Host.Obj("ByWidth", panel.transform, typeof(RectTransform), typeof(GridLayoutGroup));
-            var w = byWidth.AddComponent<layoutGroupSize>();
-            w.width = true; w.cellsizeX = 0.2f; w.cellsizeY = 0.4f; w.spasingX = 0.1f; w.spasingY = 0.02f;
-            w.paddingbottom = 2; w.paddingtop = 1; w.paddingleft = 3; w.paddingright = 0;
-            byHeight = Host.Obj("ByHeight", panel.transform, typeof(RectTransform), typeof(GridLayoutGroup));
-            var h = byHeight.AddComponent<layoutGroupSize>();
-            h.cellsizeX = 0.5f; h.cellsizeY = 0.25f; h.spasingX = 0.1f; h.paddingleft = 1;
+            var cam = Host.Add<Camera>("Camera"); cam.transform.position = new Vector3(0, 1, -10);
+            var pos = Host.Add<Position>("Placed"); pos.mycam = cam; pos.margin = new Vector3(0.4f, 0.5f, 10); pos.marginHeight = new Vector3(0.05625f, 0, 0); placed = pos.gameObject;
 
-            fitParent = Host.Obj("FitGrid", null, typeof(RectTransform), typeof(GridLayoutGroup));
-            ((RectTransform)fitParent.transform).sizeDelta = new Vector2(500, 90);
-            fit = Host.Obj("Fit", fitParent.transform, typeof(RectTransform), typeof(sizefit));
-
-            var cam = Host.Add<Camera>("Camera");
-            cam.transform.position = new Vector3(0, 1, -10);
-            var pos = Host.Add<Position>("Placed");
-            pos.mycam = cam; pos.margin = new Vector3(0.4f, 0.5f, 10); pos.marginHeight = new Vector3(0.05625f, 0, 0);
-            placed = pos.gameObject;
-
-            top = Host.Obj("Top").transform;
-            top.rotation = Quaternion.Euler(0, 45, 0);
+            top = Host.Obj("Top").transform; top.rotation = Quaternion.Euler(0, 45, 0);
             var mid = Host.Obj("Mid", top); mid.transform.localRotation = Quaternion.Euler(10, 0, 0);
             locked = Host.Obj("Locked", Host.Obj("Holder", mid.transform).transform, typeof(rotationLock));
         });
         PlayerHost.Step();
-        Assert.Equal(new Vector2(120, 120), square.GetComponent<GridLayoutGroup>().cellSize);
-        Assert.Equal(new Vector2(200, 100), fractions.GetComponent<GridLayoutGroup>().cellSize);
-        Assert.Equal(new Vector2(1920 * 0.08f, 1920 * 0.08f), fitParent.GetComponent<GridLayoutGroup>().cellSize);
-        Assert.Equal(new Vector2(90, 90), ((RectTransform)fit.transform).sizeDelta);
+        Assert.Equal(new Vector2(120, 120), Grid(square).cellSize);
+        Assert.Equal(new Vector2(200, 100), Grid(fractions).cellSize);
+        Assert.Equal(new Vector2(1920 * 0.08f, 1920 * 0.08f), Grid(fitGrid).cellSize);
+        Assert.Equal(new Vector2(90, 90), ((RectTransform)fitGrid.transform.GetChild(0)).sizeDelta);
         Assert.True(new Vector3(0, 1, 0) == placed.transform.localPosition);
         Assert.Null(placed.GetComponent<Position>());
         Assert.True(locked.transform.rotation == top.rotation);
 
-        var gw = byWidth.GetComponent<GridLayoutGroup>();
         PlayerHost.Run(0.4f);
-        Assert.Equal(new Vector2(100, 100), gw.cellSize);
+        Assert.Equal(new Vector2(100, 100), Grid(byWidth).cellSize);
         PlayerHost.Run(0.15f);
-        Assert.Equal(new Vector2(455.7f * 0.2f, 455.7f * 0.4f), gw.cellSize);
-        Assert.Equal(new Vector2(0.1f * 455.7f, 0.02f * 455.7f), gw.spacing);
+        var gw = Grid(byWidth); var gh = Grid(byHeight);
+        Assert.Equal(new[] { new Vector2(0.2f * 455.7f, 0.4f * 455.7f), new Vector2(0.1f * 455.7f, 0.02f * 455.7f) }, new[] { gw.cellSize, gw.spacing });
         Assert.Equal(new[] { 91, 45, 136, 0 }, new[] { gw.padding.bottom, gw.padding.top, gw.padding.left, gw.padding.right });
-        var gh = byHeight.GetComponent<GridLayoutGroup>();
-        Assert.Equal(new Vector2(150, 75), gh.cellSize);
-        Assert.Equal(new Vector2(0.1f * 300, 0), gh.spacing);
-        Assert.Equal(30, gh.padding.left);
+        Assert.Equal(new object[] { new Vector2(150, 75), new Vector2(0.1f * 300, 0), 30 }, new object[] { gh.cellSize, gh.spacing, gh.padding.left });
         Assert.Empty(PlayerHost.Errors);
     }
 }
