@@ -236,57 +236,53 @@ public class ScreensTests
         Assert.Empty(PlayerHost.Errors);
     }
 
-    static GameObject Panel(string name, float w, float h, Transform parent, params System.Type[] types)
+    static GridLayoutGroup Grid(string name, float w, float h, Transform parent, params System.Type[] types)
     {
         var g = Host.Obj(name, parent, types);
         g.AddComponent<RectTransform>().sizeDelta = new Vector2(w, h);
-        return g;
+        return g.AddComponent<GridLayoutGroup>();
     }
-    static GridLayoutGroup Grid(GameObject g) { return g.GetComponent<GridLayoutGroup>(); }
 
     [Fact]
     public void LayoutHelpersSizeAndPlaceOnStart()
     {
         Host.Fresh();
-        GameObject square = null, fractions = null, byWidth = null, byHeight = null, fitGrid = null, placed = null, locked = null;
-        Transform top = null;
+        GridLayoutGroup square = null, fractions = null, byWidth = null, byHeight = null, fit = null;
+        Transform placed = null, locked = null, top = null;
         PlayerHost.BuildScene(() =>
         {
-            square = Panel("Square", 800, 120, null, typeof(GridLayoutGroup), typeof(cellsizesetup));
-            fractions = Panel("Fractions", 400, 50, null, typeof(GridLayoutGroup));
-            var tools = fractions.AddComponent<cellsizetools>(); tools.sizex = 0.5f; tools.sizey = 0.25f;
-            var panel = Panel("Panel", 455.7f, 300, null);
-            byWidth = Panel("ByWidth", 0, 0, panel.transform, typeof(GridLayoutGroup));
-            var w = byWidth.AddComponent<layoutGroupSize>(); w.width = true; w.cellsizeX = 0.2f; w.cellsizeY = 0.4f; w.spasingX = 0.1f; w.spasingY = 0.02f;
-            w.paddingbottom = 2; w.paddingtop = 1; w.paddingleft = 3;
-            byHeight = Panel("ByHeight", 0, 0, panel.transform, typeof(GridLayoutGroup));
-            var h = byHeight.AddComponent<layoutGroupSize>(); h.cellsizeX = 0.5f; h.cellsizeY = 0.25f; h.spasingX = 0.1f; h.paddingleft = 1;
-            fitGrid = Panel("FitGrid", 500, 90, null, typeof(GridLayoutGroup));
-            Panel("Fit", 0, 0, fitGrid.transform, typeof(sizefit));
+            square = Grid("Square", 800, 120, null, typeof(cellsizesetup));
+            fractions = Grid("Fractions", 400, 50, null, typeof(cellsizetools));
+            fractions.GetComponent<cellsizetools>().sizex = 0.5f; fractions.GetComponent<cellsizetools>().sizey = 0.25f;
+            var panel = Grid("Panel", 455.7f, 300, null).transform;
+            byWidth = Grid("ByWidth", 0, 0, panel, typeof(layoutGroupSize));
+            var w = byWidth.GetComponent<layoutGroupSize>(); w.width = true;
+            w.cellsizeX = 0.2f; w.cellsizeY = 0.4f; w.spasingX = 0.1f; w.spasingY = 0.02f; w.paddingbottom = 2; w.paddingtop = 1; w.paddingleft = 3;
+            byHeight = Grid("ByHeight", 0, 0, panel, typeof(layoutGroupSize));
+            var h = byHeight.GetComponent<layoutGroupSize>(); h.cellsizeX = 0.5f; h.cellsizeY = 0.25f; h.spasingX = 0.1f; h.paddingleft = 1;
+            fit = Grid("FitGrid", 500, 90, null);
+            Grid("Fit", 0, 0, fit.transform, typeof(sizefit));
 
             var cam = Host.Add<Camera>("Camera"); cam.transform.position = new Vector3(0, 1, -10);
-            var pos = Host.Add<Position>("Placed"); pos.mycam = cam; pos.margin = new Vector3(0.4f, 0.5f, 10); pos.marginHeight = new Vector3(0.05625f, 0, 0); placed = pos.gameObject;
-
+            var pos = Host.Add<Position>("Placed"); pos.mycam = cam; pos.margin = new Vector3(0.4f, 0.5f, 10); pos.marginHeight = new Vector3(0.05625f, 0, 0);
+            placed = pos.transform;
             top = Host.Obj("Top").transform; top.rotation = Quaternion.Euler(0, 45, 0);
-            var mid = Host.Obj("Mid", top); mid.transform.localRotation = Quaternion.Euler(10, 0, 0);
-            locked = Host.Obj("Locked", Host.Obj("Holder", mid.transform).transform, typeof(rotationLock));
+            var mid = Host.Obj("Mid", top).transform; mid.localRotation = Quaternion.Euler(10, 0, 0);
+            locked = Host.Obj("Locked", Host.Obj("Holder", mid).transform, typeof(rotationLock)).transform;
         });
         PlayerHost.Step();
-        Assert.Equal(new Vector2(120, 120), Grid(square).cellSize);
-        Assert.Equal(new Vector2(200, 100), Grid(fractions).cellSize);
-        Assert.Equal(new Vector2(1920 * 0.08f, 1920 * 0.08f), Grid(fitGrid).cellSize);
-        Assert.Equal(new Vector2(90, 90), ((RectTransform)fitGrid.transform.GetChild(0)).sizeDelta);
-        Assert.True(new Vector3(0, 1, 0) == placed.transform.localPosition);
+        Assert.Equal(new[] { new Vector2(120, 120), new Vector2(200, 100), Vector2.one * (1920 * 0.08f) }, new[] { square.cellSize, fractions.cellSize, fit.cellSize });
+        Assert.Equal(new Vector2(90, 90), ((RectTransform)fit.transform.GetChild(0)).sizeDelta);
+        Assert.True(new Vector3(0, 1, 0) == placed.localPosition);
         Assert.Null(placed.GetComponent<Position>());
-        Assert.True(locked.transform.rotation == top.rotation);
+        Assert.True(locked.rotation == top.rotation);
 
         PlayerHost.Run(0.4f);
-        Assert.Equal(new Vector2(100, 100), Grid(byWidth).cellSize);
+        Assert.Equal(new Vector2(100, 100), byWidth.cellSize);
         PlayerHost.Run(0.15f);
-        var gw = Grid(byWidth); var gh = Grid(byHeight);
-        Assert.Equal(new[] { new Vector2(0.2f * 455.7f, 0.4f * 455.7f), new Vector2(0.1f * 455.7f, 0.02f * 455.7f) }, new[] { gw.cellSize, gw.spacing });
-        Assert.Equal(new[] { 91, 45, 136, 0 }, new[] { gw.padding.bottom, gw.padding.top, gw.padding.left, gw.padding.right });
-        Assert.Equal(new object[] { new Vector2(150, 75), new Vector2(0.1f * 300, 0), 30 }, new object[] { gh.cellSize, gh.spacing, gh.padding.left });
+        Assert.Equal(new[] { new Vector2(0.2f * 455.7f, 0.4f * 455.7f), new Vector2(0.1f * 455.7f, 0.02f * 455.7f) }, new[] { byWidth.cellSize, byWidth.spacing });
+        Assert.Equal(new[] { 91, 45, 136, 0 }, new[] { byWidth.padding.bottom, byWidth.padding.top, byWidth.padding.left, byWidth.padding.right });
+        Assert.Equal(new object[] { new Vector2(150, 75), new Vector2(0.1f * 300, 0), 30 }, new object[] { byHeight.cellSize, byHeight.spacing, byHeight.padding.left });
         Assert.Empty(PlayerHost.Errors);
     }
 }
