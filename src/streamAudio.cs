@@ -14,9 +14,9 @@ using System.Linq;
 public class streamAudio : MonoBehaviour
 {  
     /// <summary>
-    /// Static, so all instances share one URL and status flags.
+    /// The status flags below are static, so all instances share them.
     /// </summary>
-    [SerializeField] public static string url;
+    [SerializeField] public string url;
 
     AudioSource source;
 
