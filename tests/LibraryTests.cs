@@ -73,7 +73,6 @@ public class LibraryTests
         md.GetComponent<changelanguagebtn>().parLangbtn = Host.Obj("LangButtons").transform;
         vo.MD = md;
         md._vMc = vo;
-        md.arm = arm;
         md.animalname = names;
         md.animData = names.Select(n => new AnimData { Name = n }).ToArray();
         var models = Host.Obj("Models").transform;
@@ -325,10 +324,10 @@ public class LibraryTests
             PlayerHost.Tap(button);
             PlayerHost.Step();
             Assert.Equal(playing, source.isPlaying);
-            Assert.Equal(playing ? 0.1f : 1f, Md.Animals3D[Zebra].transform.GetChild(0).GetComponent<AudioSource>().volume);
+            Assert.Equal(playing ? 0.1f : 1f, Model(Zebra).volume);
         }
         PlayerHost.Run(0.3f);
-        Assert.Equal(1f, Model(Zebra).volume);
+        Assert.Equal(1f, Md.Animals3D[Zebra].transform.GetChild(0).GetComponent<AudioSource>().volume);
 
         PlayerHost.BuildScene(() =>
         {
