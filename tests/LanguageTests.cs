@@ -124,7 +124,7 @@ public class LanguageTests
         Assert.Equal("Bear", s.md.animData[1].TitleName);
         Assert.StartsWith("Bears are big", s.md.animData[1].Desc);
         Assert.Equal("Ant", s.title.text);
-        Assert.Equal("ant_title", s.md.ASAnimal[0].clip.name);
+        Assert.Equal("eng_ant_title", s.md.ASAnimal[0].clip.name);
         Assert.Equal(16, s.clb.flag.sprite.texture.width);
         s.Flags();
         s.Button("bahasa").GetComponent<Button>().onClick.Invoke();
