@@ -137,7 +137,7 @@ public class LanguageTests
         Assert.Equal("Beruang", s.md.animData[1].TitleName);
         Assert.Equal("Semut", s.title.text);
         Assert.Equal("Pilih bahasamu", s.uiText.text);
-        Assert.Null(s.md.ASAnimal[0].clip);
+        Assert.Equal("bahasa_3rdgrade_ant_title", s.md.ASAnimal[0].clip.name);
         Assert.Equal(20, s.clb.flag.sprite.texture.width);
         Assert.Same(s.Button("bahasa").GetChild(1).GetComponent<Image>().sprite, s.clb.flagbtn.sprite);
         Assert.False(s.md.menu[4].activeSelf);
