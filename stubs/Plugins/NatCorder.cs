@@ -43,12 +43,9 @@ namespace NatCorderU.Core
 
 namespace NatCorderU.Core.Clocks
 {
-    public interface IClock { long CurrentTimestamp { get; } }
-    public sealed class RealtimeClock : IClock
-    {
-        readonly float start = Time.realtimeSinceStartup;
-        public long CurrentTimestamp { get { return (long)((Time.realtimeSinceStartup - start) * 1e9); } }
-    }
+    /// <summary>Timestamps for the recorders; the stand-in records whole frames and reads none.</summary>
+    public interface IClock { }
+    public sealed class RealtimeClock : IClock { }
 }
 
 namespace NatCorderU.Core.Recorders

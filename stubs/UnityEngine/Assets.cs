@@ -10,20 +10,17 @@ using System.Text.Json;
 namespace UnityEngine
 {
     public enum TextureFormat { Alpha8, RGB24, RGBA32, ARGB32 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode;
     }
 
     public class Texture2D : Texture
     {
-        public TextureFormat format;
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) { this.width = width; this.height = height; this.format = format; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) { this.width = width; this.height = height; }
         /// <summary>Reads the screen, which is blank: nothing is drawn.</summary>
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
@@ -88,11 +85,10 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture.name };
+            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = texture.name };
         }
     }
 
@@ -126,7 +122,6 @@ namespace UnityEngine
         public bool loop;
         public bool mute;
         public float volume = 1f;
-        public bool playOnAwake = true;
         public int timeSamples;
         float startedAt = -1;
         public bool isPlaying
@@ -136,21 +131,13 @@ namespace UnityEngine
         public float time { get { return isPlaying ? (Time.time - startedAt) % Math.Max(clip.length, 1e-6f) : 0; } }
         public void Play() { startedAt = clip != null ? Time.time : -1; }
         public void Stop() { startedAt = -1; }
-        public void Pause() { startedAt = -1; }
-        public void PlayOneShot(AudioClip c) { if (c != null) { clip = c; loop = false; Play(); } }
     }
 
-    public sealed class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-        public static bool pause;
-    }
+    public sealed class AudioListener : Behaviour { }
 
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public static Camera main
         {
             get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); }
@@ -162,24 +149,11 @@ namespace UnityEngine
             float x = (p.x / Screen.width * 2 - 1) * tan * aspect * p.z, y = (p.y / Screen.height * 2 - 1) * tan * p.z;
             return transform.position + transform.rotation * new Vector3(x, y, p.z);
         }
-        public Ray ScreenPointToRay(Vector3 p)
-        {
-            var far = ScreenToWorldPoint(new Vector3(p.x, p.y, 1));
-            return new Ray(transform.position, far - transform.position);
-        }
-    }
-
-    public class Material : Object
-    {
-        public Color color = Color.white;
-        public Texture mainTexture;
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material material = new Material();
-        public Material sharedMaterial;
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
@@ -188,8 +162,6 @@ namespace UnityEngine
     {
         public int fullPathHash { get; internal set; }
         public int shortNameHash { get; internal set; }
-        public float normalizedTime { get; internal set; }
-        public bool IsName(string name) { return Animator.StringToHash(name) == shortNameHash || Animator.StringToHash(name) == fullPathHash; }
     }
 
     /// <summary>Holds its parameters; its current state is the one last given to Play.</summary>
@@ -197,8 +169,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         string state = "";
-        float stateSince;
-        public float speed = 1f;
         public static int StringToHash(string name)
         {
             uint h = 2166136261;
@@ -206,43 +176,30 @@ namespace UnityEngine
             return (int)h;
         }
         public void Play(string stateName) { Play(stateName, -1); }
-        public void Play(string stateName, int layer) { state = stateName; stateSince = Time.time; }
+        public void Play(string stateName, int layer) { state = stateName; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo { fullPathHash = StringToHash("Base Layer." + state), shortNameHash = StringToHash(state), normalizedTime = Time.time - stateSince };
+            return new AnimatorStateInfo { fullPathHash = StringToHash("Base Layer." + state), shortNameHash = StringToHash(state) };
         }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && v is bool b && b; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public int GetInteger(string name) { return parameters.TryGetValue(name, out var v) && v is int i ? i : 0; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out var v) && v is float f ? f : 0; }
         public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
     }
 
     public class Animation : Behaviour
     {
-        public AnimationClip clip;
-        float playedAt = -1;
-        public bool Play() { playedAt = Time.time; return true; }
-        public void Stop() { playedAt = -1; }
-        public bool isPlaying { get { return playedAt >= 0 && (clip == null || Time.time - playedAt < clip.length); } }
+        public bool isPlaying { get; private set; }
+        public bool Play() { isPlaying = true; return true; }
     }
-    public class AnimationClip : Object { public float length; }
 
     [Serializable]
     public class GUIStyle
     {
         public int fontSize;
         public static GUIStyle none { get { return new GUIStyle(); } }
-        public GUIStyleState normal = new GUIStyleState();
-        public bool wordWrap;
-        public TextAnchor alignment;
-        public Font font;
     }
-    public class GUIStyleState { public Color textColor; }
-    public class Font : Object { }
 
     /// <summary>Immediate-mode GUI: a button is pressed when the host's tap of this frame falls in it.</summary>
     public static class GUI
@@ -251,7 +208,6 @@ namespace UnityEngine
         public static bool Button(Rect rect, string text) { return Button(rect, text, null); }
         public static bool Button(Rect rect, string text, GUIStyle style) { return Input.guiTap.HasValue && rect.Contains(Input.guiTap.Value); }
         public static void Label(Rect rect, string text, GUIStyle style) { }
-        public static void Label(Rect rect, string text) { }
         public static void DrawTexture(Rect rect, Texture image) { }
     }
 
@@ -288,8 +244,6 @@ namespace UnityEngine
         }
         public Object LoadAsset(string name) { return prefabs.FirstOrDefault(p => string.Equals(p.name, name, StringComparison.OrdinalIgnoreCase)); }
         public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name) as T; }
-        public Object[] LoadAllAssets() { return prefabs.ToArray(); }
-        public string[] GetAllAssetNames() { return prefabs.Select(p => p.name.ToLower()).ToArray(); }
         public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
     }
 
@@ -327,6 +281,5 @@ namespace UnityEngine
             return new AudioClip { name = "Microphone", length = lengthSec };
         }
         public static int GetPosition(string deviceName) { return startedAt < 0 ? 0 : 1 + (int)((Time.realtimeSinceStartup - startedAt) * frequency); }
-        public static void End(string deviceName) { startedAt = -1; }
     }
 }

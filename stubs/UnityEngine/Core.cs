@@ -9,10 +9,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float fixedDeltaTime = 0.02f;
-        public static float timeScale = 1f;
         public static int frameCount { get; internal set; }
     }
 
@@ -20,11 +17,9 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -35,31 +30,23 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; internal set; }
         internal static Vector2? guiTap, tapNext;
         public static int touchCount { get { return touchesHeld.Count; } }
-        public static Touch[] touches { get { return touchesHeld.ToArray(); } }
-        public static bool touchSupported { get { return true; } }
         public static Touch GetTouch(int index) { return touchesHeld[index]; }
         public static bool GetKeyDown(KeyCode key) { return frameKeys.Contains(key); }
         public static bool GetKey(KeyCode key) { return frameKeys.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         internal static void BeginFrame() { frameKeys.Clear(); frameKeys.UnionWith(keysDown); keysDown.Clear(); guiTap = tapNext; tapNext = null; }
         internal static void EndFrame() { frameKeys.Clear(); guiTap = null; }
         internal static void Clear() { keysDown.Clear(); frameKeys.Clear(); guiTap = tapNext = null; }
     }
 
-    public enum KeyCode { None, Escape, Space, Return, Backspace, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, LeftArrow, RightArrow, UpArrow, DownArrow }
+    public enum KeyCode { None, Escape, G, H, R, T }
 
     public static class Screen
     {
         public static int width { get; internal set; } = 1080;
         public static int height { get; internal set; } = 1920;
-        public static bool fullScreen;
-        public static int sleepTimeout;
-        public static ScreenOrientation orientation;
     }
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+    public enum RuntimePlatform { OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
 
     public static class Application
     {
@@ -68,7 +55,6 @@ namespace UnityEngine
         public static string persistentDataPath { get { return PlayerHost.PersistentDataPath; } }
         public static string streamingAssetsPath { get { return PlayerHost.DataPath + "/StreamingAssets"; } }
         public static string version { get { return "1.0"; } }
-        public static bool isEditor { get { return false; } }
         public static void OpenURL(string url) { PlayerHost.OpenedUrls.Add(url); }
         public static void Quit() { PlayerHost.QuitAsked = true; }
     }
@@ -79,17 +65,12 @@ namespace UnityEngine
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static void SetString(string key, string value) { values[key] = value ?? ""; }
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
     }
 
     public static class Debug
@@ -101,13 +82,9 @@ namespace UnityEngine
             if (PlayerHost.Echo) Console.WriteLine(line);
         }
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
         public static void LogWarning(object message) { Write("warning: ", message); }
-        public static void LogError(object message) { Write("error: ", message); }
         public static void LogException(Exception e) { Write("exception: ", e); }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public static class SystemInfo

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation = true;
     }
 }
 
@@ -25,21 +24,15 @@ namespace UnityEngine.Networking
     {
         public const string kHttpVerbGET = "GET";
         public string url { get; set; }
-        public string method { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
         public string error { get; private set; }
-        public long responseCode { get; private set; }
         public bool isDone { get; private set; }
         public ulong downloadedBytes { get; private set; }
-        public float downloadProgress { get { return isDone ? 1 : 0; } }
-        public int timeout { get; set; }
 
-        public UnityWebRequest() { method = kHttpVerbGET; }
-        public UnityWebRequest(string url) { this.url = url; method = kHttpVerbGET; }
-        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, object uploadHandler) { this.url = url; this.method = method; this.downloadHandler = downloadHandler; }
+        public UnityWebRequest(string url) { this.url = url; }
+        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, object uploadHandler) { this.url = url; this.downloadHandler = downloadHandler; }
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null); }
 
@@ -51,7 +44,6 @@ namespace UnityEngine.Networking
             isDone = true;
             return new UnityWebRequestAsyncOperation { webRequest = this, isDone = true, progress = 1 };
         }
-        public UnityWebRequestAsyncOperation Send() { return SendWebRequest(); }
 
         byte[] Fetch()
         {
@@ -63,8 +55,7 @@ namespace UnityEngine.Networking
                 var file = Path.Combine(PlayerHost.WebRoot, uri.Host, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/'));
                 var withQuery = file + Uri.UnescapeDataString(uri.Query);
                 if (uri.Query.Length > 0 && File.Exists(withQuery)) file = withQuery;
-                if (!File.Exists(file)) { responseCode = 404; isHttpError = true; error = "HTTP/1.1 404 Not Found"; return null; }
-                responseCode = 200;
+                if (!File.Exists(file)) { isHttpError = true; error = "HTTP/1.1 404 Not Found"; return null; }
                 return File.ReadAllBytes(file);
             }
             string path = u;
@@ -76,7 +67,6 @@ namespace UnityEngine.Networking
         }
         byte[] Fail(string message) { isNetworkError = true; error = message; return null; }
 
-        public void Abort() { }
         public void Dispose() { }
     }
 
@@ -85,8 +75,7 @@ namespace UnityEngine.Networking
         byte[] received = new byte[0];
         public byte[] data { get { return received; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(received); } }
-        public bool isDone { get; private set; }
-        internal virtual void Receive(byte[] body, UnityWebRequest request) { received = body; isDone = true; }
+        internal virtual void Receive(byte[] body, UnityWebRequest request) { received = body; }
         public void Dispose() { }
     }
 
@@ -94,7 +83,6 @@ namespace UnityEngine.Networking
 
     public sealed class DownloadHandlerTexture : DownloadHandler
     {
-        public DownloadHandlerTexture() { }
         public DownloadHandlerTexture(bool readable) { }
         public Texture2D texture { get; private set; }
         internal override void Receive(byte[] body, UnityWebRequest request)
@@ -103,13 +91,12 @@ namespace UnityEngine.Networking
             var t = new Texture2D(2, 2);
             texture = t.LoadImage(body) ? t : null;
         }
-        public static Texture2D GetContent(UnityWebRequest www) { return ((DownloadHandlerTexture)www.downloadHandler).texture; }
     }
 
     public sealed class DownloadHandlerAudioClip : DownloadHandler
     {
         public DownloadHandlerAudioClip(string url, AudioType audioType) { }
-        public AudioClip audioClip { get; private set; }
+        AudioClip audioClip;
         internal override void Receive(byte[] body, UnityWebRequest request)
         {
             base.Receive(body, request);
@@ -121,7 +108,7 @@ namespace UnityEngine.Networking
     public sealed class DownloadHandlerAssetBundle : DownloadHandler
     {
         public DownloadHandlerAssetBundle(string url, uint crc) { }
-        public AssetBundle assetBundle { get; private set; }
+        AssetBundle assetBundle;
         internal override void Receive(byte[] body, UnityWebRequest request)
         {
             base.Receive(body, request);
@@ -140,19 +127,12 @@ namespace UnityEngine.Networking
     }
     public static class UnityWebRequestAssetBundle
     {
-        public static UnityWebRequest GetAssetBundle(string uri) { return GetAssetBundle(uri, 0); }
-        public static UnityWebRequest GetAssetBundle(string uri, uint crc) { return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, crc), null); }
+        public static UnityWebRequest GetAssetBundle(string uri) { return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, 0), null); }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-    }
-
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) { PlayerHost.ScenesAsked.Add(sceneName); }
@@ -163,7 +143,5 @@ namespace UnityEngine.SceneManagement
             PlayerHost.ScenesAsked.Add(sceneName);
             return new AsyncOperation { isDone = true, progress = 0.9f };
         }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex.ToString()); }
-        public static Scene GetActiveScene() { return new Scene { name = PlayerHost.SceneAsked ?? "", buildIndex = 0 }; }
     }
 }

@@ -26,7 +26,6 @@ namespace UnityEngine
         public bool enabled = true;
         public bool isTrigger;
         internal virtual Bounds WorldBounds { get { return new Bounds(transform.position, Vector3.zero); } }
-        public Bounds bounds { get { return WorldBounds; } }
     }
 
     /// <summary>An axis-aligned box: center and size scaled by the object's scale (rotation is not applied).</summary>
@@ -53,8 +52,6 @@ namespace UnityEngine
         public bool Intersects(Bounds b) { return min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z; }
     }
 
-    public class Rigidbody : Component { public bool isKinematic; public bool useGravity = true; }
-
     public static class Physics
     {
         static readonly HashSet<Tuple<Collider, Collider>> touching = new HashSet<Tuple<Collider, Collider>>();
@@ -62,8 +59,6 @@ namespace UnityEngine
         static IEnumerable<Collider> Active() { return Object.FindObjectsOfType<Collider>().Where(c => c.enabled); }
 
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray.origin, ray.direction, out hit, maxDistance); }
-        public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(origin, direction, out hit, float.PositiveInfinity); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
         {
             hit = new RaycastHit();
@@ -130,8 +125,6 @@ namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -142,15 +135,12 @@ namespace UnityEngine.EventSystems
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
         public GameObject pointerDrag { get; set; }
-        public GameObject pointerEnter { get; set; }
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject { get; set; }
-        public float distance { get; set; }
     }
 
     public class EventSystem : MonoBehaviour
@@ -168,7 +158,6 @@ namespace UnityEngine.EventSystems
                 if (r.Contains(eventData.position)) raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
             }
         }
-        public bool IsPointerOverGameObject() { return false; }
     }
 
     public static class ExecuteEvents

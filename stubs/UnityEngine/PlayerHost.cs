@@ -15,7 +15,6 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> running = new List<Coroutine>();
         static readonly List<Tuple<Object, float>> doomed = new List<Tuple<Object, float>>();
-        static readonly List<Invocation> invokes = new List<Invocation>();
         static int building;
         static bool endOfFrame;
 
@@ -37,9 +36,9 @@ namespace UnityEngine
         /// <summary>Clears every object, the clock, input and the reports; paths and PlayerPrefs stay.</summary>
         public static void Reset()
         {
-            Objects.Clear(); behaviours.Clear(); running.Clear(); doomed.Clear(); invokes.Clear();
+            Objects.Clear(); behaviours.Clear(); running.Clear(); doomed.Clear();
             ScenesAsked.Clear(); OpenedUrls.Clear(); Log.Clear(); Errors.Clear(); QuitAsked = false;
-            Time.time = 0; Time.deltaTime = 0; Time.frameCount = 0; Time.timeScale = 1;
+            Time.time = 0; Time.deltaTime = 0; Time.frameCount = 0;
             Input.Clear(); Input.touchesHeld.Clear();
             Screen.width = 1080; Screen.height = 1920;
         }
@@ -71,9 +70,8 @@ namespace UnityEngine
         public static void Step() { Step(1f / 60f); }
         public static void Step(float deltaTime)
         {
-            Time.deltaTime = deltaTime * Time.timeScale;
-            Time.unscaledDeltaTime = deltaTime;
-            Time.time += Time.deltaTime;
+            Time.deltaTime = deltaTime;
+            Time.time += deltaTime;
             Time.realtimeSinceStartup += deltaTime;
             Time.frameCount++;
             Input.BeginFrame();
@@ -81,12 +79,6 @@ namespace UnityEngine
             foreach (var b in Live()) Call(b, "FixedUpdate");
             Physics.Simulate();
             foreach (var b in Live()) Call(b, "Update");
-            foreach (var i in invokes.ToList())
-            {
-                if (i.at > Time.time) continue;
-                if (i.repeat < 0) invokes.Remove(i); else i.at += Math.Max(i.repeat, 0.0001f);
-                if (Alive(i.owner) && i.owner.isActiveAndEnabled) i.owner.Send(i.method);
-            }
             Tweens?.Invoke();
             foreach (var c in running.ToList()) if (!c.endOfFrame && c.Ready()) Resume(c);
             foreach (var b in Live()) Call(b, "LateUpdate");
@@ -198,7 +190,6 @@ namespace UnityEngine
                 if (active && b.awoken && b.enabled) Call(b, "OnDisable");
                 if (b.awoken) Call(b, "OnDestroy");
                 behaviours.Remove(b);
-                invokes.RemoveAll(i => i.owner == b);
             }
             c.destroyed = true;
         }
@@ -232,12 +223,6 @@ namespace UnityEngine
             Debug.LogException(e);
         }
 
-        // ---- Invoke ----
-        class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
-        internal static void Schedule(MonoBehaviour b, string method, float time, float repeat) { invokes.Add(new Invocation { owner = b, method = method, at = Time.time + time, repeat = repeat }); }
-        internal static void Cancel(MonoBehaviour b, string method) { invokes.RemoveAll(i => i.owner == b && (method == null || i.method == method)); }
-        internal static bool IsInvoking(MonoBehaviour b, string method) { return invokes.Any(i => i.owner == b && i.method == method); }
-
         // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -262,7 +247,7 @@ namespace UnityEngine
                 if (y is WaitForEndOfFrame) { c.endOfFrame = true; if (endOfFrame) c.wait = new WaitFrame(Time.frameCount); return; }
                 if (y is WaitForSeconds w) { c.wait = new WaitUntilTime(Time.time + w.seconds); return; }
                 c.wait = y ?? new WaitFrame(Time.frameCount);
-                if (y is YieldInstruction || y is CustomYieldInstruction) return;
+                if (y is YieldInstruction) return;
                 c.wait = new WaitFrame(Time.frameCount);
                 return;
             }
@@ -275,35 +260,18 @@ namespace UnityEngine
 
     public class YieldInstruction { }
     public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal readonly IEnumerator routine;
-        internal readonly string method;
         internal object wait;
         internal bool stopped, done, endOfFrame;
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner; this.routine = routine; stack.Push(routine);
-            var n = routine.GetType().Name;
-            method = n.StartsWith("<") ? n.Substring(1, n.IndexOf('>') - 1) : n;
         }
         internal bool Runs(IEnumerator r) { return routine == r; }
         internal bool Ready()
@@ -315,7 +283,6 @@ namespace UnityEngine
                 case PlayerHost.WaitUntilTime t: return Time.time >= t.time;
                 case Coroutine c: return c.done || c.stopped;
                 case AsyncOperation a: return a.isDone;
-                case CustomYieldInstruction y: return !y.keepWaiting;
                 default: return true;
             }
         }

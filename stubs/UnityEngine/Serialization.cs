@@ -142,7 +142,7 @@ namespace UnityEngine
 
     internal static class Cloner
     {
-        internal static Object Instantiate(Object original, Transform parent, bool worldStays, Tuple<Vector3, Quaternion> at)
+        internal static Object Instantiate(Object original)
         {
             if (!(original is GameObject) && !(original is Component))
             {
@@ -161,8 +161,6 @@ namespace UnityEngine
                 root.name = source.name + "(Clone)";
                 foreach (var pair in map.ToList())
                     if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
-                if (at != null) { root.transform.SetParent(parent, true); root.transform.position = at.Item1; root.transform.rotation = at.Item2; }
-                else root.transform.SetParent(parent, worldStays);
             });
             return map[original];
         }
@@ -171,7 +169,7 @@ namespace UnityEngine
         {
             var g = new GameObject(src.name);
             g.activeSelfValue = src.activeSelf;
-            g.tag = src.tag; g.layer = src.layer;
+            g.tag = src.tag;
             map[src] = g;
             if (src.transform is RectTransform) PlayerHost.SwapTransform(g, new RectTransform());
             map[src.transform] = g.transform;
@@ -193,7 +191,7 @@ namespace UnityEngine
             {
                 var tt = (Transform)to;
                 tt.localPosition = ft.localPosition; tt.localRotation = ft.localRotation; tt.localScale = ft.localScale;
-                if (ft is RectTransform fr) { var tr = (RectTransform)tt; tr.sizeDelta = fr.sizeDelta; tr.anchorMin = fr.anchorMin; tr.anchorMax = fr.anchorMax; tr.pivot = fr.pivot; }
+                if (ft is RectTransform fr) { var tr = (RectTransform)tt; tr.sizeDelta = fr.sizeDelta; tr.pivot = fr.pivot; }
                 return;
             }
             if (from is Behaviour fb) ((Behaviour)to).enabledValue = fb.enabledValue;
@@ -223,10 +221,6 @@ namespace UnityEngine
                 }
             }
             catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
-        }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            using (var doc = JsonDocument.Parse(json)) Serialization.Overwrite(doc.RootElement, objectToOverwrite);
         }
         public static string ToJson(object obj) { return ToJson(obj, false); }
         public static string ToJson(object obj, bool prettyPrint)
