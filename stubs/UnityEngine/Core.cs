@@ -79,7 +79,6 @@ namespace UnityEngine
         {
             var line = kind + message;
             PlayerHost.Log.Add(line);
-            if (PlayerHost.Echo) Console.WriteLine(line);
         }
         public static void Log(object message) { Write("", message); }
         public static void LogWarning(object message) { Write("warning: ", message); }

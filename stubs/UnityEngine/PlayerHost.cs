@@ -31,12 +31,11 @@ namespace UnityEngine
         /// <summary>What the scripts logged, and the exceptions they threw (the player logs them and goes on).</summary>
         public static readonly List<string> Log = new List<string>();
         public static readonly List<Exception> Errors = new List<Exception>();
-        public static bool Echo;
 
         /// <summary>Clears every object, the clock, input and the reports; paths and PlayerPrefs stay.</summary>
         public static void Reset()
         {
-            Objects.Clear(); behaviours.Clear(); running.Clear(); doomed.Clear();
+            Objects.Clear(); behaviours.Clear(); running.Clear(); doomed.Clear(); Physics.touching.Clear();
             ScenesAsked.Clear(); OpenedUrls.Clear(); Log.Clear(); Errors.Clear(); QuitAsked = false;
             Time.time = 0; Time.deltaTime = 0; Time.frameCount = 0;
             Input.Clear(); Input.touchesHeld.Clear();
