@@ -9,7 +9,7 @@ public class AnimalControl : MonoBehaviour {
 
     /// <summary>
     /// Any UI raycast hit at the pointer position counts as being over a control, so gestures there
-    /// do not turn or clamp the model.
+    /// do not turn or scale the model.
     /// </summary>
     public static bool IsPointerOverUIObject()
     {
@@ -41,7 +41,7 @@ public class AnimalControl : MonoBehaviour {
             // Fingers moving closer give a positive difference, so the model shrinks. Screen.width
             // / 20 is integer division: with width 1080 it is 54, so closing by 27 px lowers the
             // scale by 0.5.
-            transform.parent.localScale -= new Vector3(deltaMagDif / (Screen.width / 20), deltaMagDif / (Screen.width / 20), deltaMagDif / (Screen.width / 20));
+            if (!IsPointerOverUIObject()) transform.parent.localScale -= new Vector3(deltaMagDif / (Screen.width / 20), deltaMagDif / (Screen.width / 20), deltaMagDif / (Screen.width / 20));
             if (!IsPointerOverUIObject())
             {
                 // Only x is checked, since all three axes always change together; the range is 0.5

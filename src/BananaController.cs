@@ -84,10 +84,7 @@ public class BananaController : MonoBehaviour {
 			bananaActive=true;
 			banana.SetActive(true);
 
-			// The banana is switched on before Play and off straight after, within the same frame.
 			banana.GetComponent<Animation>().Play();
-
-			banana.SetActive(false);
 
 		}
 	}

@@ -35,7 +35,7 @@ public class EnemyAI : MonoBehaviour
         var forwardTransform = transform.forward;
 
         // Two forward rays, 7 units to each side of centre, cover the body width up to range 80.
-        if (Physics.Raycast(position + posTransformRight * 7f, forwardTransform, out hit, range)
+        if ((Physics.Raycast(position + posTransformRight * 7f, forwardTransform, out hit, range) && hit.collider.gameObject.CompareTag("Obstacles"))
             || Physics.Raycast(
                 position - posTransformRight * 7f,
                 forwardTransform, out hit, range))
@@ -50,7 +50,7 @@ public class EnemyAI : MonoBehaviour
 
         // Side rays start 4 units behind centre, length 10; an obstacle beside the body means it
         // has been passed.
-        if (Physics.Raycast(transform.position - transform.forward * 4f, transform.right, out hit, 10f)
+        if ((Physics.Raycast(transform.position - transform.forward * 4f, transform.right, out hit, 10f) && hit.collider.gameObject.CompareTag("Obstacles"))
             || Physics.Raycast(transform.position - transform.forward * 4f, -transform.right, out hit, 10f))
         {
             if (hit.collider.gameObject.CompareTag("Obstacles"))

@@ -225,8 +225,7 @@ public class menuBtnAnimal : MonoBehaviour {
         UnityWebRequest wwwData = UnityWebRequest.Get(pathdata + "LanguageData" + language + ".txt");
         yield return wwwData.SendWebRequest();
 
-        // Only HTTP errors are checked; an unreadable file still reaches FromJson.
-        if (!wwwData.isHttpError)
+        if (!wwwData.isNetworkError && !wwwData.isHttpError)
         {
             textData dataText = new textData();
 
@@ -291,6 +290,7 @@ public class menuBtnAnimal : MonoBehaviour {
             }
 
         }
+        wwwData.Dispose();
 
     }
     

@@ -131,6 +131,11 @@ public class FeedingTests
         Assert.NotEqual("", m.textEditObj[2].text);
         Assert.Equal(50, m.textEditObj[0].rectTransform.sizeDelta.y);
         Assert.Empty(Errors);
+
+        Host.Fresh();
+        PlayerPrefs.SetString("Language", "dutch");
+        Menu();
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -239,11 +244,10 @@ public class FeedingTests
         var anim = Anim(monkey);
         anim.Play("makan_pisang");
         Step();
-        Assert.True((bool)bc.Get("bananaActive") && banana.GetComponent<Animation>().isPlaying);
+        Assert.True((bool)bc.Get("bananaActive") && banana.activeSelf && banana.GetComponent<Animation>().isPlaying);
         food.SetActive(false);
         Run(1);
         Assert.Equal("(5.07, 0.00, 0.00) eat", Flags(monkey));
-        banana.SetActive(true);
         anim.Play("diam_ambil_pisang");
         Run(0.5f);
         Assert.False((bool)bc.Get("bananaActive") || banana.activeSelf);
@@ -299,7 +303,7 @@ public class FeedingTests
         BuildScene(() => { Host.Obj("Button", null, typeof(RectTransform), typeof(Image)).transform.position = new Vector3(500, 900, 0); });
         SetMousePosition(new Vector2(500, 900));
         Step();
-        Assert.Equal(2 + 200f / 54, anchor.localScale.x, 3);
+        Assert.Equal(2f, anchor.localScale.x);
     }
 
     [Fact]
@@ -312,6 +316,7 @@ public class FeedingTests
             enemy.target = Host.Obj("Target"); enemy.target.transform.position = new Vector3(0, 0, 200);
             var rock = Host.Obj("Rock", null, typeof(BoxCollider)); rock.tag = "Obstacles"; rock.transform.position = new Vector3(0, 0, 40);
             rock.GetComponent<BoxCollider>().size = new Vector3(30, 10, 4);
+            Host.Obj("Pole", null, typeof(BoxCollider)).transform.position = new Vector3(7, 0, 10);
         });
         Assert.True((bool)enemy.Get("isThereAnyThing"));
         Run(3);
