@@ -3,6 +3,9 @@ using UnityEngine.SceneManagement;
 // Call the console and see the log
 public class SampleScript : MonoBehaviour
 {
+    // Set while prompts are open; cleared when the user denies one, so Update asks again only
+    // after an answer.
+    bool asking;
     /// <summary>
     /// Start checks once at startup; Update repeats the same checks every frame until a scene
     /// loads.
@@ -13,6 +16,8 @@ public class SampleScript : MonoBehaviour
     }
     void Update()
     {
+        bool ask = !asking;
+        asking = true;
         // The order is storage, then camera, then phone state. Any one granted is enough to load
         // scene 1, and the checks after it are skipped.
         if (UniAndroidPermission.IsPermitted(AndroidPermission.WRITE_EXTERNAL_STORAGE))
@@ -23,16 +28,16 @@ public class SampleScript : MonoBehaviour
             return;
         }
 
-        // The callbacks only log. Loading the scene waits for a later IsPermitted check that
-        // returns true.
-        UniAndroidPermission.RequestPremission(AndroidPermission.WRITE_EXTERNAL_STORAGE,
+        // The grant callback only logs. Loading the scene waits for a later IsPermitted check
+        // that returns true.
+        if (ask) UniAndroidPermission.RequestPremission(AndroidPermission.WRITE_EXTERNAL_STORAGE,
           () =>
           {
               print("WRITE_EXTERNAL_STORAGE is permitted NOW!!");
           },
           () =>
           {
-              print("WRITE_EXTERNAL_STORAGE id NOT permitted...");
+              print("WRITE_EXTERNAL_STORAGE id NOT permitted..."); asking = false;
           });
 
 
@@ -44,14 +49,14 @@ public class SampleScript : MonoBehaviour
             return;
         }
 
-        UniAndroidPermission.RequestPremission(AndroidPermission.CAMERA,
+        if (ask) UniAndroidPermission.RequestPremission(AndroidPermission.CAMERA,
           () =>
           {
               print("CAMERA is permitted NOW!!");
           },
           () =>
           {
-              print("WRITE_EXTERNAL_STORAGE id NOT permitted...");
+              print("WRITE_EXTERNAL_STORAGE id NOT permitted..."); asking = false;
           });
 
         if (UniAndroidPermission.IsPermitted(AndroidPermission.READ_PHONE_STATE))
@@ -61,14 +66,14 @@ public class SampleScript : MonoBehaviour
             return;
         }
 
-        UniAndroidPermission.RequestPremission(AndroidPermission.READ_PHONE_STATE,
+        if (ask) UniAndroidPermission.RequestPremission(AndroidPermission.READ_PHONE_STATE,
           () =>
           {
               print("READ_PHONE_STATE is permitted NOW!!");
           },
           () =>
           {
-              print("WRITE_EXTERNAL_STORAGE id NOT permitted...");
+              print("WRITE_EXTERNAL_STORAGE id NOT permitted..."); asking = false;
           });
     }
     /// <summary>
@@ -77,6 +82,7 @@ public class SampleScript : MonoBehaviour
     /// </summary>
     public void RequestPermissionCam()
     {
+        asking = true;
         if (UniAndroidPermission.IsPermitted(AndroidPermission.WRITE_EXTERNAL_STORAGE))
         {
             print("WRITE_EXTERNAL_STORAGE is already permitted!!");
@@ -91,7 +97,7 @@ public class SampleScript : MonoBehaviour
           },
           () =>
           {
-              print("WRITE_EXTERNAL_STORAGE id NOT permitted...");
+              print("WRITE_EXTERNAL_STORAGE id NOT permitted..."); asking = false;
           });
 
 
@@ -110,7 +116,7 @@ public class SampleScript : MonoBehaviour
           },
           () =>
           {
-              print("WRITE_EXTERNAL_STORAGE id NOT permitted...");
+              print("WRITE_EXTERNAL_STORAGE id NOT permitted..."); asking = false;
           });
         if (UniAndroidPermission.IsPermitted(AndroidPermission.READ_PHONE_STATE))
         {
@@ -126,7 +132,7 @@ public class SampleScript : MonoBehaviour
           },
           () =>
           {
-              print("WRITE_EXTERNAL_STORAGE id NOT permitted...");
+              print("WRITE_EXTERNAL_STORAGE id NOT permitted..."); asking = false;
           });
     }
 }

@@ -7,6 +7,10 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class permission : MonoBehaviour {
 
+    // Set while prompts are open; cleared when the user denies one, so Update asks again only
+    // after an answer.
+    bool asking;
+
     // Use this for initialization
     void Start()
     {
@@ -15,6 +19,8 @@ public class permission : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+        bool ask = !asking;
+        asking = true;
         // Each check returns right after loading scene 1, so the later permissions in this frame
         // are only requested while the earlier ones are still missing.
         if (UniAndroidPermission.IsPermitted(AndroidPermission.WRITE_EXTERNAL_STORAGE))
@@ -23,10 +29,9 @@ public class permission : MonoBehaviour {
             SceneManager.LoadScene(1);
             return;
         }
-        else
+        else if (ask)
         {
-            // The grant and deny callbacks only log; the next Update check is what moves on to
-            // scene 1.
+            // The grant callback only logs; the next Update check is what moves on to scene 1.
             UniAndroidPermission.RequestPremission(AndroidPermission.WRITE_EXTERNAL_STORAGE,
                 () =>
                 {
@@ -34,7 +39,7 @@ public class permission : MonoBehaviour {
                 },
                 () =>
                 {
-                    print("WRITE_EXTERNAL_STORAGE id NOT permitted...");
+                    print("WRITE_EXTERNAL_STORAGE id NOT permitted..."); asking = false;
                 }
             );
         }
@@ -45,7 +50,7 @@ public class permission : MonoBehaviour {
             SceneManager.LoadScene(1);
             return;
         }
-        else
+        else if (ask)
         {
             UniAndroidPermission.RequestPremission(AndroidPermission.CAMERA,
                 () =>
@@ -54,7 +59,7 @@ public class permission : MonoBehaviour {
                 },
                 () =>
                 {
-                    print("WRITE_EXTERNAL_STORAGE id NOT permitted...");
+                    print("WRITE_EXTERNAL_STORAGE id NOT permitted..."); asking = false;
                 }
             );
         }
@@ -65,7 +70,7 @@ public class permission : MonoBehaviour {
             SceneManager.LoadScene(1);
             return;
         }
-        else
+        else if (ask)
         {
             UniAndroidPermission.RequestPremission(AndroidPermission.RECORD_AUDIO,
                 () =>
@@ -74,7 +79,7 @@ public class permission : MonoBehaviour {
                 },
                 () =>
                 {
-                    print("WRITE_EXTERNAL_STORAGE id NOT permitted...");
+                    print("WRITE_EXTERNAL_STORAGE id NOT permitted..."); asking = false;
                 }
             );
         }      
@@ -86,6 +91,7 @@ public class permission : MonoBehaviour {
     /// </summary>
     public void RequestPermissionCam()
     {
+        asking = true;
         if (UniAndroidPermission.IsPermitted(AndroidPermission.RECORD_AUDIO))
         {
             print("WRITE_EXTERNAL_STORAGE is already permitted!!");
@@ -101,7 +107,7 @@ public class permission : MonoBehaviour {
                 },
                () =>
                {
-                   print("WRITE_EXTERNAL_STORAGE id NOT permitted...");
+                   print("WRITE_EXTERNAL_STORAGE id NOT permitted..."); asking = false;
                }
            );
         }
@@ -121,7 +127,7 @@ public class permission : MonoBehaviour {
                 },
                () =>
                {
-                   print("WRITE_EXTERNAL_STORAGE id NOT permitted...");
+                   print("WRITE_EXTERNAL_STORAGE id NOT permitted..."); asking = false;
                }
            );
         }
@@ -141,7 +147,7 @@ public class permission : MonoBehaviour {
                 },
                 () =>
                 {
-                    print("WRITE_EXTERNAL_STORAGE id NOT permitted...");
+                    print("WRITE_EXTERNAL_STORAGE id NOT permitted..."); asking = false;
                 }
             );
         }

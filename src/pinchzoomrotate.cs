@@ -57,6 +57,7 @@ public class pinchzoomrotate : MonoBehaviour {
             float prevMagnitude = (touchZeroLastFramePos - touchOneLastFramePos).magnitude;
             float currentMagnitude = (touches.position - touches2.position).magnitude;
             float difference = prevMagnitude - currentMagnitude;
+            singleTouch = false;
 
             // Scale changes by 5 times the pinch distance divided by screen width. On a 1000-pixel
             // screen, a 100-pixel pinch changes it by 0.5, then it is clamped to the minsize to

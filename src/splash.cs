@@ -46,6 +46,7 @@ public class splash : MonoBehaviour {
             yield return webRequest.SendWebRequest();
             // The request result is not checked here; whatever handle.data holds is written out.
             Save(handle.data, outputFilePath);
+            webRequest.Dispose();
             yield return new WaitForEndOfFrame();
         }
 
@@ -69,6 +70,7 @@ public class splash : MonoBehaviour {
 
             yield return webRequest.SendWebRequest();
             Save(handle.data, outputFilePath);
+            webRequest.Dispose();
             yield return new WaitForEndOfFrame();
         }
 

@@ -46,7 +46,7 @@ public class usingjason : MonoBehaviour
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            dafaultpathdata = System.Uri.EscapeUriString(Application.dataPath + "/Raw/Resources/info/");
+            dafaultpathdata = Application.dataPath + "/Raw/Resources/info/";
             offlinethumbTexPath = System.Uri.EscapeUriString(Application.persistentDataPath + "/Resources/info/");
             getdefaultdata = System.Uri.EscapeUriString("file://" + dafaultpathdata);
         }
@@ -101,6 +101,7 @@ public class usingjason : MonoBehaviour
         // listlanguage.txt must be JSON with a country array; a null result or missing array
         // throws on the loop below.
         datalistlanguage = JsonUtility.FromJson<languagelistdata>(listdata.downloadHandler.text);
+        listdata.Dispose();
 
         int l1 = 0;
         while (l1 < datalistlanguage.country.Length)
@@ -124,6 +125,7 @@ public class usingjason : MonoBehaviour
             }
 
             Save(handler.data, offlinethumbTexPath + "LanguageData" + lang + ".txt");
+            getlangdata.Dispose();
 
             l1++;
         }
@@ -150,6 +152,7 @@ public class usingjason : MonoBehaviour
                 }
 
                 Save(handler.data, offlinethumbTexPath + "QuestData" + lang + ".txt");
+                getlangdata.Dispose();
             }
 
             l1++;
@@ -175,6 +178,7 @@ public class usingjason : MonoBehaviour
             {
                 Save(getlangdata.downloadHandler.data, offlinethumbTexPath + lang + "Flag.octa");
             }
+            getlangdata.Dispose();
 
             yield return new WaitForEndOfFrame();
             l1++;
@@ -225,6 +229,7 @@ public class usingjason : MonoBehaviour
                 PlayerPrefs.SetString("country_code", dataaccess.country_code);
                 PlayerPrefs.SetInt("country_lock", dataaccess.country_lock == true ? 1 : 0);
             }
+            getlangdata.Dispose();
             // The day is marked as done even when the request failed, so no retry happens until
             // the next UTC day.
             PlayerPrefs.SetString("today", today);

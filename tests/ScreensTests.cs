@@ -37,6 +37,13 @@ public class ScreensTests
         Assert.Empty(PlayerHost.ScenesAsked);
         PlayerHost.Step();
         Assert.Equal("1", PlayerHost.SceneAsked);
+        foreach (var script in new[] { typeof(permission), typeof(SampleScript) })
+        {
+            Host.Fresh(); UniAndroidPermission.Reset(); UniAndroidPermission.UserAllows = null;
+            PlayerHost.BuildScene(() => Host.Obj("Unanswered", null, script));
+            PlayerHost.Run(1f);
+            Assert.Equal(3, UniAndroidPermission.Asked.Count);
+        }
     }
 
     static readonly string[] Markers = { "marker_educard181214.dat", "marker_educard181214.xml", "Animal4D.dat", "Animal4D.xml" };

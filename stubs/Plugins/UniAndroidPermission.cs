@@ -8,8 +8,8 @@ public enum AndroidPermission { WRITE_EXTERNAL_STORAGE, CAMERA, RECORD_AUDIO, RE
 public static class UniAndroidPermission
 {
     static readonly HashSet<AndroidPermission> granted = new HashSet<AndroidPermission>();
-    /// <summary>Host side: what the user answers to the next requests.</summary>
-    public static bool UserAllows;
+    /// <summary>Host side: what the user answers to the next requests (null: the prompt stays open, unanswered).</summary>
+    public static bool? UserAllows;
     /// <summary>Host side: the permissions asked for so far.</summary>
     public static readonly List<AndroidPermission> Asked = new List<AndroidPermission>();
     public static void Reset() { granted.Clear(); Asked.Clear(); UserAllows = false; }
@@ -18,7 +18,7 @@ public static class UniAndroidPermission
     public static void RequestPremission(AndroidPermission permission, Action onAllow = null, Action onDeny = null)
     {
         Asked.Add(permission);
-        if (UserAllows) { granted.Add(permission); if (onAllow != null) onAllow(); }
-        else if (onDeny != null) onDeny();
+        if (UserAllows == true) { granted.Add(permission); if (onAllow != null) onAllow(); }
+        else if (UserAllows == false && onDeny != null) onDeny();
     }
 }
