@@ -36,16 +36,21 @@ public class HollowControl : MonoBehaviour
             {
                 transform.parent.localScale = new Vector3(2f, 2f, 2f);
             }
-            // Set while two fingers are down, so a lifted finger does not start a rotate.
+            // Set from the first two-finger frame until every finger is up, so the finger left after
+            // a pinch does not start a rotate.
             if (!doubleTouch)
             {
                 doubleTouch = true;
                 singleTouch = false;
             }
-            if (touchZero.phase == TouchPhase.Ended || touchOne.phase == TouchPhase.Ended)
+            if (touchZero.phase == TouchPhase.Ended && touchOne.phase == TouchPhase.Ended)
             {
                 doubleTouch = false;
             }
+        }
+        else if (Input.touchCount == 0)
+        {
+            doubleTouch = false;
         }
         #endregion
 

@@ -8,13 +8,11 @@ public class selfieScreenshot : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// The coroutine runs until WaitForEndOfFrame first, so the SetActive(true) right after it runs
-	/// in the same frame, before the capture happens.
+	/// The camera object stays hidden until the coroutine has captured the frame and shows it again.
 	/// </summary>
 	public void screenshootfcn () {
         shootCam.SetActive(false);
         StartCoroutine(this.PostScreenshot());
-        shootCam.SetActive(true);
 	}
 	
     public System.Collections.IEnumerator PostScreenshot()

@@ -243,30 +243,30 @@ public class selfiesControl : MonoBehaviour {
                 jarakPan = doubleTouchMove - doubleTouchBegin;
                 // The pan speed uses the midpoint shift since last frame, divided by Screen.width
                 // / 100 with integer division and multiplied by deltaTime. The result is then
-                // clamped to x within ±9 and y within ±5, and z is forced to 50.
+                // clamped to x within ±9 and y within ±5; z is kept.
                 objEdit2.transform.Translate((jarakPan.x / (Screen.width / 100)) * Time.deltaTime, (jarakPan.y / (Screen.width / 100)) * Time.deltaTime, 0);
                 if (objEdit2.transform.localPosition.x > 9)
                 {
-                    objEdit2.transform.localPosition = new Vector3(9, objEdit2.transform.localPosition.y, 50);
+                    objEdit2.transform.localPosition = new Vector3(9, objEdit2.transform.localPosition.y, objEdit2.transform.localPosition.z);
                 }
                 else if (objEdit2.transform.localPosition.x < -9)
                 {
-                    objEdit2.transform.localPosition = new Vector3(-9, objEdit2.transform.localPosition.y, 50);
+                    objEdit2.transform.localPosition = new Vector3(-9, objEdit2.transform.localPosition.y, objEdit2.transform.localPosition.z);
                 }
                 if (objEdit2.transform.localPosition.y > 5)
                 {
-                    objEdit2.transform.localPosition = new Vector3(objEdit2.transform.localPosition.x, 5, 50);
+                    objEdit2.transform.localPosition = new Vector3(objEdit2.transform.localPosition.x, 5, objEdit2.transform.localPosition.z);
                 }
                 else if (objEdit2.transform.localPosition.y < -5)
                 {
-                    objEdit2.transform.localPosition = new Vector3(objEdit2.transform.localPosition.x, -5, 50);
+                    objEdit2.transform.localPosition = new Vector3(objEdit2.transform.localPosition.x, -5, objEdit2.transform.localPosition.z);
                 }
                 // The anchor moves to the current midpoint each frame, so panning is incremental
                 // and does not add up from the start of the gesture.
                 doubleTouchBegin = (touches.position + touches2.position) / 2;
             }
 
-            if (touches.phase == TouchPhase.Ended || touches2.phase == TouchPhase.Ended)
+            if (touches.phase == TouchPhase.Ended || touches2.phase == TouchPhase.Ended || touches.phase == TouchPhase.Canceled || touches2.phase == TouchPhase.Canceled)
             {
                 doubleTouch = false;
             }
@@ -358,7 +358,7 @@ public class selfiesControl : MonoBehaviour {
         yield return wwwData.SendWebRequest();
 
 
-        if (!wwwData.isHttpError)
+        if (!wwwData.isNetworkError && !wwwData.isHttpError)
         {
             textData td = new textData();
             td = JsonUtility.FromJson<textData>(wwwData.downloadHandler.text);
@@ -380,6 +380,7 @@ public class selfiesControl : MonoBehaviour {
             }
 
         }
+        wwwData.Dispose();
 
     }
 }

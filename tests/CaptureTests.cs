@@ -164,6 +164,7 @@ public class CaptureTests
         PlayerHost.BuildScene(() => { shot = Host.Add<selfieScreenshot>("Selfie"); shot.shootCam = cam = Host.Obj("ShootCam"); });
         PlayerHost.Step();
         shot.screenshootfcn();
+        Assert.False(cam.activeSelf);
         PlayerHost.Step();
         Assert.Matches(@"^\d{4}-\d\d-\d\d-\d{6}\.png$", Path.GetFileName(Assert.Single(Files("*"))));
         Assert.True(cam.activeSelf);
@@ -240,7 +241,7 @@ public class CaptureTests
         PlayerHost.Run(0.1f);
         Assert.Equal(new Vector3(50, 50, 50), c.objEdit.localScale);
         for (int i = 1; i <= 15; i++) Touch(Finger(500 + 600 * i, 1000 - 300 * i, 600, -300), Finger(600 + 600 * i, 1000 - 300 * i, 600, -300));
-        Assert.Equal(new Vector3(9, -5, 50), c.objEdit2.localPosition);
+        Assert.Equal(new Vector3(9, -5, 0), c.objEdit2.localPosition);
         Lift();
         Touch(Finger(100, 100));
         Touch(Finger(130, 110, 30, 10));
@@ -259,6 +260,10 @@ public class CaptureTests
             File.WriteAllText(Host.Info("LanguageDataarabic.txt"), "{\"rtl\":true,\"ui\":[\"" + string.Join("\",\"", ui) + "\"]}");
         });
         Assert.Equal(RTLService.RTL.Convert("a\nb\nc", RTLService.RTL.NumberFormat.ForceEnglish, false), c.textEditObj[0].text);
+        File.Delete(Host.Info("LanguageDataarabic.txt"));
+        c.GetType().GetMethod("Start", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(c, null);
+        PlayerHost.Step();
+        Assert.Empty(PlayerHost.Errors);
     }
 
     static hollowMode Hollow(int typeLib = -1)
@@ -329,6 +334,9 @@ public class CaptureTests
         Assert.Equal(2, m.transform.parent.localScale.x, 3);
         Touch(Finger(500, 1000, 300), Finger(600, 1000, -300));
         Assert.Equal(new Vector3(0.5f, 0.5f, 0.5f), m.transform.parent.localScale);
+        Touch(Finger(500, 1000, 0, 0, TouchPhase.Ended), Finger(600, 1000));
+        Touch(Finger(600, 1000));
+        Touch(Finger(660, 1000, 60));
         Lift();
         Touch(Finger(100, 100));
         Touch(Finger(160, 100, 60));
