@@ -50,7 +50,7 @@ public class TextUI : MonoBehaviour
         }
         else if (Application.platform == RuntimePlatform.OSXPlayer) //MAC
         {
-            pathfordownload = Application.dataPath + "/Data/StreamingAssets/Resources/info/";
+            pathfordownload = Application.dataPath + "/Resources/Data/StreamingAssets/Resources/info/";
             downloadpathadd = "file:" + pathfordownload;
         }
         else //WINDOWS OR OTHER
@@ -62,10 +62,11 @@ public class TextUI : MonoBehaviour
         // For english this requests LanguageDataenglish.txt.
         UnityWebRequest getlangdata = UnityWebRequest.Get(downloadpathadd + "LanguageData" + _CurentLanguage + ".txt");
         yield return getlangdata.SendWebRequest();
-        if (!getlangdata.isHttpError)
+        if (!getlangdata.isNetworkError && !getlangdata.isHttpError)
         {
             _QData = getlangdata.downloadHandler.text;
         }
+        else { yield break; }
 
         _textData = new textData();
         _textData = JsonUtility.FromJson<textData>(_QData);

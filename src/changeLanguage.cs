@@ -43,7 +43,7 @@ public class changeLanguage : MonoBehaviour
         }
         else if (Application.platform == RuntimePlatform.OSXPlayer)
         {
-            path = Application.dataPath + "/Data/StreamingAssets/Resources/info/";
+            path = Application.dataPath + "/Resources/Data/StreamingAssets/Resources/info/";
             pathUrl = "file:" + path;
         }
         else
@@ -57,9 +57,8 @@ public class changeLanguage : MonoBehaviour
         yield return wwwData.SendWebRequest();
 
 
-        // Only HTTP errors are checked here; the parse below runs on whatever text the request
-        // returned.
-        if (!wwwData.isHttpError)
+        // A missing file or failed request leaves the texts as they are.
+        if (!wwwData.isNetworkError && !wwwData.isHttpError)
         {
             textData td = new textData();
             td = JsonUtility.FromJson<textData>(wwwData.downloadHandler.text);

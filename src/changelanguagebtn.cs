@@ -65,7 +65,7 @@ public class changelanguagebtn : MonoBehaviour {
         else if (Application.platform == RuntimePlatform.OSXPlayer)
         {
             // The macOS build uses the "file:" prefix with no slashes.
-            dafaultpathdata = Application.dataPath + "/Data/StreamingAssets/Resources/info/";
+            dafaultpathdata = Application.dataPath + "/Resources/Data/StreamingAssets/Resources/info/";
             getdefaultdata = "file:" + dafaultpathdata;
         }
         else
@@ -130,14 +130,18 @@ public class changelanguagebtn : MonoBehaviour {
 
         var getlangdata = UnityWebRequest.Get(getdefaultdata + "listlanguage.txt");
         yield return getlangdata.SendWebRequest();
-        if (getlangdata.isHttpError == false)
+        if (getlangdata.isNetworkError || getlangdata.isHttpError)
         {
             Debug.Log("data g kosong");
+            if (voiceover_Module_Script.Instance != null)
+            {
+                voiceover_Module_Script.Instance.loader.SetActive(false);
+            }
+            yield break;
         }
         var datalistlanguage = new languagelistdata();
-        // The list is parsed whatever the request result; a failed read gives null here and the
-        // loop below then throws.
         datalistlanguage = JsonUtility.FromJson<languagelistdata>(getlangdata.downloadHandler.text);
+        getlangdata.Dispose();
 
 
         for (int i = 0; i < datalistlanguage.country.Length; i++)
@@ -167,7 +171,7 @@ public class changelanguagebtn : MonoBehaviour {
             DownloadHandlerTexture texDl = new DownloadHandlerTexture(true);
             getflag.downloadHandler = texDl;
             yield return getflag.SendWebRequest();
-            if (getflag.isHttpError == false)
+            if (getflag.isNetworkError == false && getflag.isHttpError == false)
             {
                 Image img = btn.transform.GetChild(1).GetComponent<Image>();
                 // Pivot (0,0) puts the sprite origin at the bottom-left corner.
@@ -182,11 +186,12 @@ public class changelanguagebtn : MonoBehaviour {
                 }
 
             }
+            getflag.Dispose();
 
             // Child 2 marks a language whose third-grade voice-over file is not on disk; english
-            // never shows it.
+            // never shows it, nor does any language when there is no voice-over module.
             string name = "VO_" + lang + "_3rdGrade";
-            if (!System.IO.File.Exists(voiceover_Module_Script.Instance.absolutePath + "sound/" + name.ToLower() ))
+            if (voiceover_Module_Script.Instance != null && !System.IO.File.Exists(voiceover_Module_Script.Instance.absolutePath + "sound/" + name.ToLower() ))
             {
                     btn.transform.GetChild(2).gameObject.SetActive(true);
                 }

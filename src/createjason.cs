@@ -76,8 +76,8 @@ public class createjason : MonoBehaviour {
 
         else if (Application.platform == RuntimePlatform.OSXPlayer)
         {
-            dafaultpathdata = Application.dataPath + "/Data/StreamingAssets/Resources/info/";
-            offlinethumbTexPath = Application.dataPath + "/Data/StreamingAssets/Resources/info/";
+            dafaultpathdata = Application.dataPath + "/Resources/Data/StreamingAssets/Resources/info/";
+            offlinethumbTexPath = Application.dataPath + "/Resources/Data/StreamingAssets/Resources/info/";
 
             getdefaultdata = "file:" + dafaultpathdata;
         }
@@ -103,11 +103,12 @@ public class createjason : MonoBehaviour {
 
             var getlangdata = UnityWebRequest.Get(getdefaultdata + "LanguageData" + lang + ".txt");
             yield return getlangdata.SendWebRequest();
-
+            if (getlangdata.isNetworkError || getlangdata.isHttpError) continue;
 
 
             textData jsondata = new textData();
             jsondata = JsonUtility.FromJson<textData>(getlangdata.downloadHandler.text);
+            getlangdata.Dispose();
             // Any descriptions in the source file are replaced; slots 0 to 33 are filled from
             // numbered files.
             jsondata.ANIMAL_DESC = new string[34];
@@ -120,6 +121,7 @@ public class createjason : MonoBehaviour {
                 {
                     jsondata.ANIMAL_DESC[j] = getinfodata.downloadHandler.text;
                 }
+                getinfodata.Dispose();
             }
 
             // write json data

@@ -23,7 +23,7 @@ public class loadflag : MonoBehaviour {
 			dafaultpathdata = Application.dataPath + "/Raw/Resources/info/";
 			getdefaultdata = System.Uri.EscapeUriString("file://" + dafaultpathdata);
 		} else if(Application.platform == RuntimePlatform.OSXPlayer){
-			dafaultpathdata = Application.dataPath + "/Data/StreamingAssets/Resources/info/";
+			dafaultpathdata = Application.dataPath + "/Resources/Data/StreamingAssets/Resources/info/";
 			getdefaultdata = "file:" + dafaultpathdata;
 		} else{
 			dafaultpathdata = Application.dataPath + "/StreamingAssets/Resources/info/";
@@ -40,11 +40,12 @@ public class loadflag : MonoBehaviour {
         wwwTexture.downloadHandler = texDl;
 		yield return wwwTexture.SendWebRequest();
 
-		// Only an HTTP error is checked, so on any other failure tmp keeps the previous texture or
-		// stays null.
-		if (!wwwTexture.isHttpError) {
+		// A missing or unreadable flag file leaves the flag as it is.
+		if (!wwwTexture.isNetworkError && !wwwTexture.isHttpError) {
 			tmp = texDl.texture;
 		}
+		wwwTexture.Dispose();
+		if (tmp == null) yield break;
 		// Pivot at the centre and 100 pixels per unit, so the sprite is sized from the texture's
 		// own pixels.
 		Rect rec = new Rect(0, 0, tmp.width, tmp.height);

@@ -97,6 +97,47 @@ public class LanguageTests
     }
 
     [Fact]
+    public void FlagButtonsSurviveAMissingListFlagOrVoiceover()
+    {
+        Host.Fresh();
+        File.Move(Host.Info("listlanguage.txt"), Host.Info("list"));
+        File.Delete(Host.Info("bahasaFlag.octa"));
+        var s = new Scene();
+        s.Flags();
+        Assert.Equal(0, s.clb.parLangbtn.childCount);
+        Assert.False(s.vo.loader.activeSelf);
+        File.Move(Host.Info("list"), Host.Info("listlanguage.txt"));
+        voiceover_Module_Script.Instance = null;
+        s.Flags();
+        var id = s.Button("bahasa");
+        Assert.Null(id.GetChild(1).GetComponent<Image>().sprite);
+        Assert.False(id.GetChild(2).gameObject.activeSelf);
+        Assert.Empty(PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void MacPlayerReadsTheStreamingAssetsInsideTheBundle()
+    {
+        Host.Fresh();
+        var mac = Path.Combine(PlayerHost.DataPath, "Resources/Data/StreamingAssets/Resources/info");
+        Directory.CreateDirectory(mac);
+        foreach (var f in Directory.GetFiles(Host.Info(""))) File.Copy(f, Path.Combine(mac, Path.GetFileName(f)));
+        PlayerHost.Platform = RuntimePlatform.OSXPlayer;
+        var s = new Scene();
+        Assert.Equal("Choose your language", s.uiText.text);
+        s.Flags();
+        Assert.Equal(2, s.clb.parLangbtn.childCount);
+        loadflag lf = null;
+        PlayerHost.BuildScene(() => { lf = Host.Add<loadflag>("LoadFlag"); lf.flag = Host.Add<Image>("Flag"); Host.Add<createjason>("Create").languagelist = new[] { "bahasa" }; });
+        PlayerHost.Run(1f);
+        Assert.NotNull(lf.flag.sprite);
+        Assert.True(File.Exists(Path.Combine(mac, "jsondatabahasa.txt")));
+        PlayerPrefs.SetString("Language", "bahasa");
+        Assert.Equal("Ambil foto", ChangeLanguage()[0].text);
+        Assert.Empty(PlayerHost.Errors);
+    }
+
+    [Fact]
     public void TurkiIsNamedTurkishAndAVoicePackOnDiskHidesTheDownloadMark()
     {
         Host.Fresh();
@@ -223,7 +264,7 @@ public class LanguageTests
         Assert.Equal("", s.md.animData[0].TitleName);
         Assert.Equal("before", s.uiText.text);
         Assert.True(s.vo.loader.activeSelf);
-        Assert.Equal(2, PlayerHost.Errors.Count(e => e is System.NullReferenceException));
+        Assert.Equal(1, PlayerHost.Errors.Count(e => e is System.NullReferenceException));
     }
 
     [Fact]
@@ -281,6 +322,10 @@ public class LanguageTests
         Assert.Equal(new Vector2(8, 5.5f), lf.flag.sprite.pivot);
         lf.GetScene("MainMenu");
         Assert.Equal("MainMenu", PlayerHost.SceneAsked);
+        PlayerPrefs.SetString("Language", "klingon");
+        PlayerHost.BuildScene(() => { lf = Host.Add<loadflag>("LoadFlag"); lf.flag = Host.Add<Image>("Flag"); });
+        PlayerHost.Run(0.1f);
+        Assert.Null(lf.flag.sprite);
         Assert.Empty(PlayerHost.Errors);
     }
 

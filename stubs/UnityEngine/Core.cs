@@ -50,7 +50,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static RuntimePlatform platform { get { return PlayerHost.Platform; } }
         public static string dataPath { get { return PlayerHost.DataPath; } }
         public static string persistentDataPath { get { return PlayerHost.PersistentDataPath; } }
         public static string streamingAssetsPath { get { return PlayerHost.DataPath + "/StreamingAssets"; } }

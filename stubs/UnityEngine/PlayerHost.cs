@@ -21,6 +21,8 @@ namespace UnityEngine
         /// <summary>Application.dataPath: a folder laid out like Unity's Assets/.</summary>
         public static string DataPath = "";
         public static string PersistentDataPath = "";
+        /// <summary>Application.platform; Reset makes it LinuxPlayer again.</summary>
+        public static RuntimePlatform Platform = RuntimePlatform.LinuxPlayer;
         /// <summary>Folder whose &lt;host&gt;/&lt;path&gt; files answer http(s) requests; null: no network.</summary>
         public static string WebRoot;
         /// <summary>Every scene asked for (a name, or a build index as its number), in order.</summary>
@@ -32,11 +34,11 @@ namespace UnityEngine
         public static readonly List<string> Log = new List<string>();
         public static readonly List<Exception> Errors = new List<Exception>();
 
-        /// <summary>Clears every object, the clock, input and the reports; paths and PlayerPrefs stay.</summary>
+        /// <summary>Clears every object, the clock, input, the platform and the reports; paths and PlayerPrefs stay.</summary>
         public static void Reset()
         {
             Objects.Clear(); behaviours.Clear(); running.Clear(); doomed.Clear(); Physics.touching.Clear();
-            ScenesAsked.Clear(); OpenedUrls.Clear(); Log.Clear(); Errors.Clear(); QuitAsked = false;
+            ScenesAsked.Clear(); OpenedUrls.Clear(); Log.Clear(); Errors.Clear(); QuitAsked = false; Platform = RuntimePlatform.LinuxPlayer;
             Time.time = 0; Time.deltaTime = 0; Time.frameCount = 0;
             Input.Clear(); Input.touchesHeld.Clear();
             Screen.width = 1080; Screen.height = 1920;
