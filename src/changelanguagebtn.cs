@@ -130,9 +130,12 @@ public class changelanguagebtn : MonoBehaviour {
 
         var getlangdata = UnityWebRequest.Get(getdefaultdata + "listlanguage.txt");
         yield return getlangdata.SendWebRequest();
-        if (getlangdata.isNetworkError || getlangdata.isHttpError)
+        if (getlangdata.isNetworkError == false && getlangdata.isHttpError == false)
         {
             Debug.Log("data g kosong");
+        }
+        else
+        {
             if (voiceover_Module_Script.Instance != null)
             {
                 voiceover_Module_Script.Instance.loader.SetActive(false);

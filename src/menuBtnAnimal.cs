@@ -212,7 +212,7 @@ public class menuBtnAnimal : MonoBehaviour {
         }
 		else if(Application.platform == RuntimePlatform.OSXPlayer)
         {
-            pathh = Application.dataPath + "/Data/StreamingAssets/Resources/info/";
+            pathh = Application.dataPath + "/Resources/Data/StreamingAssets/Resources/info/";
 
             pathdata = "file:" + pathh;
         }

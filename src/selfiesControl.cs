@@ -344,7 +344,7 @@ public class selfiesControl : MonoBehaviour {
         }
         else if (Application.platform == RuntimePlatform.OSXPlayer)
         {
-            path = Application.dataPath + "/Data/StreamingAssets/Resources/info/";
+            path = Application.dataPath + "/Resources/Data/StreamingAssets/Resources/info/";
             pathUrl = "file:" + path;
         }
         else
