@@ -121,9 +121,17 @@ public class GameController : MonoBehaviour
 
         int tmp = PlayerPrefs.GetInt("labeled");
 
-        // Needs at least two entries in _GradeData.
-        _CurrentGrade = _GradeData[1];
-        _QuestionsData = _QuestionController.QuestionsDataGrade1_3;
+        // Needs at least two entries in _GradeData. A stored 0 is pre-school, any other value grade 1-3.
+        if (tmp == 0)
+        {
+            _CurrentGrade = _GradeData[0];
+            _QuestionsData = _QuestionController.QuestionDtataGradePreSchool;
+        }
+        else
+        {
+            _CurrentGrade = _GradeData[1];
+            _QuestionsData = _QuestionController.QuestionsDataGrade1_3;
+        }
     }
 
     private void StartNewQuestion()

@@ -27,7 +27,7 @@ public class ObjectItem : MonoBehaviour
         
     }
 
-    void Start()
+    void Awake()
     {
         _Object.gameObject.SetActive(false);
     }

@@ -76,10 +76,12 @@ public class QuestionController : MonoBehaviour
         // With Language "english" this requests QuestDataenglish.txt.
         UnityWebRequest getlangdata = UnityWebRequest.Get(downloadpathadd + "QuestData" + PlayerPrefs.GetString("Language") + ".txt");
         yield return getlangdata.SendWebRequest();
-        if (!getlangdata.isHttpError)
+        if (!getlangdata.isNetworkError && !getlangdata.isHttpError)
         {
             Qdata = getlangdata.downloadHandler.text;
         }
+        getlangdata.Dispose();
+        if (Qdata == null) yield break;
 
         quetionDataParse _data = new quetionDataParse();
         _data = JsonUtility.FromJson<quetionDataParse>(Qdata);

@@ -14,7 +14,7 @@ public class rotateQuiz : MonoBehaviour {
         touchArea = new Rect(Screen.height * 0.1f,0, Screen.width - (Screen.height * 0.2f),Screen.height * 0.83f);
 	}
 	
-	void FixedUpdate () {
+	void Update () {
         if (Input.touchCount == 2)
         {
              if (touchArea.Contains(Input.GetTouch(0).position))

@@ -47,10 +47,11 @@ public class QuizTests
     }
 
     // The quiz scene in english, its questions read, the cards out of the camera's view.
-    static Quiz Load(int numQuestion = 3, int gameTime = 60)
+    static Quiz Load(int numQuestion = 3, int gameTime = 60, int grade = 1)
     {
         Host.Fresh();
         PlayerPrefs.SetString("Language", "english");
+        PlayerPrefs.SetInt("labeled", grade);
         UnityEngine.Random.InitState(5);
         var q = new Quiz();
         BuildScene(() =>
@@ -84,6 +85,8 @@ public class QuizTests
         Assert.Equal(("I live in an anthill.", "Which insect with six legs builds nests underground?"), (data[0].Name, data[0].Description));
         Assert.Equal(("I am big and furry.", "Which animal says moo?"), (data[1].Name, data[2].Description));
         Assert.Empty(Errors);
+        q = Load(grade: 0);
+        Assert.Same(q.Questions.QuestionDtataGradePreSchool, q.Game.Get("_QuestionsData"));
     }
 
     [Fact]
@@ -103,7 +106,7 @@ public class QuizTests
             Assert.Same(unicorn, data[1]);
         }
         Assert.Same(jelly, data[0]);
-        Assert.Single(Errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -133,11 +136,11 @@ public class QuizTests
         var q = Load();
         q.Game.StartGame();
         var first = q.Current;
-        var card = q.CardFor(first);
-        Show(card, true);
+        ObjectItem card = null;
+        BuildScene(() => card = Card(first.Answer));
         Assert.Equal((true, "10/20"), (On(Model(card)), q.Score.text));
         Run(1f);
-        Assert.Equal((true, false), (On(q.Right), q.StarsOn[0]));
+        Assert.Equal((true, false, true), (On(q.Right), q.StarsOn[0], On(Model(card))));
         Run(1.5f);
         Assert.Equal((false, true), (On(q.Right), On(q.Clean)));
         Assert.Equal(new[] { true, false, false }, q.StarsOn);
