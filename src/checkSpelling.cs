@@ -122,9 +122,9 @@ public class checkSpelling : MonoBehaviour, IHasChanged
         wwwData.downloadHandler = new DownloadHandlerBuffer();
         yield return wwwData.SendWebRequest();
 
-        // Only HTTP errors are checked here. If the file is missing, listAnimal keeps its
-        // serialized contents, and the shuffle below indexes 26 entries of it.
-        if (wwwData.isHttpError == false)
+        // If the file is missing or unreadable, listAnimal keeps its serialized contents, and the
+        // shuffle below indexes 26 entries of it.
+        if (wwwData.isNetworkError == false && wwwData.isHttpError == false)
         {
 
             textData jsondata = new textData();
@@ -140,8 +140,8 @@ public class checkSpelling : MonoBehaviour, IHasChanged
                         // file from entry 28 onward. Both "<br>" and ">br<" are mapped to
                         // newlines, presumably because RTL text can show the tag reversed.
                         textEditObj[_index].text = RTLService.RTL.Convert(jsondata.ui[_index + 28].Replace("<br>", "\n").Replace(">br<", "\n"), RTLService.RTL.NumberFormat.Native);
-                        // This refill runs again for every non-null text object, and the plain
-                        // copy below then replaces the converted names.
+                        // This refill runs again for every non-null text object; the copy below
+                        // converts the names again.
                         listAnimal = new string[26];
                         posAnimalList = new int[26];
                         for (int _indexAnimal = 0; _indexAnimal < 26; _indexAnimal++)
@@ -166,13 +166,13 @@ public class checkSpelling : MonoBehaviour, IHasChanged
             {
                 flag.GetChild(0).GetComponent<Image>().sprite = Sprite.Create(texDl.texture, new Rect(0, 0, texDl.texture.width, texDl.texture.height), Vector2.zero);
             }
-            // Names are taken unconverted from ANIMAL_NAME, which must hold at least 26 entries.
-            // Position i starts out pointing at animal i.
+            // Names are taken from ANIMAL_NAME, converted for a right-to-left language; it must
+            // hold at least 26 entries. Position i starts out pointing at animal i.
             listAnimal = new string[26];
             posAnimalList = new int[26];
             for (int _indexAnimal = 0; _indexAnimal < 26; _indexAnimal++)
             {
-                listAnimal[_indexAnimal] = jsondata.ANIMAL_NAME[_indexAnimal];
+                listAnimal[_indexAnimal] = rtllanguage ? RTLService.RTL.Convert(jsondata.ANIMAL_NAME[_indexAnimal], RTLService.RTL.NumberFormat.Native) : jsondata.ANIMAL_NAME[_indexAnimal];
                 posAnimalList[_indexAnimal] = _indexAnimal;
             }
         }
@@ -332,6 +332,7 @@ public class checkSpelling : MonoBehaviour, IHasChanged
             // assigned in the scene.
             imganimalPic.sprite = Sprite.Create(texDl.texture, new Rect(0, 0, texDl.texture.width, texDl.texture.height), imganimalPic.sprite.pivot);
         }
+        wwwTexture.Dispose();
     }
 
     IEnumerator checkSlot()
@@ -379,13 +380,12 @@ public class checkSpelling : MonoBehaviour, IHasChanged
     {
         
         // A length check runs first; if the lengths differ, empty slots are highlighted instead of
-        // grading. Spaces count toward the answer's length, but HasChanged never adds them, so
-        // names containing spaces go to the highlight path.
-        if (inventoryText.text.Length == listAnimal[posStage].Length)
+        // grading. Spaces are left out of the answer, as HasChanged never adds them.
+        if (inventoryText.text.Length == listAnimal[posStage].Replace(" ", "").Length)
         {
             NotifPanel[0].SetActive(true);
             // Tiles carry upper-case letters, so they are compared with the upper-cased name.
-            if (inventoryText.text == listAnimal[posStage].ToUpper())
+            if (inventoryText.text == listAnimal[posStage].Replace(" ", "").ToUpper())
             {
                 score++;
                 NotifPanel[2].SetActive(false);

@@ -67,6 +67,7 @@ public class SpellingTests
             s.cs.flag = flag;
             s.cs.Cams = s.cams;
             s.cs.textEditObj = new[] { s.label };
+            s.cs.Set("listAnimal", Enumerable.Repeat("Cat", 26).ToArray()).Set("posAnimalList", new int[26]);
         });
         PlayerHost.Run(1);
         return s;
@@ -87,7 +88,7 @@ public class SpellingTests
 
     static void Spell(Scene s, string word)
     {
-        for (int i = 0; i < word.Length; i++) Drag(s.Tiles.First(t => Letter(t) == word[i].ToString()), s.Slot(i));
+        for (int i = 0; i < word.Length; i++) if (word[i] != ' ') Drag(s.Tiles.First(t => Letter(t) == word[i].ToString()), s.Slot(i));
     }
 
     [Fact]
@@ -120,6 +121,10 @@ public class SpellingTests
         Assert.True(s.cams.activeSelf);
         Assert.True(s.notif[3].activeSelf);
         Assert.False(s.notif[4].activeSelf);
+        Assert.Empty(PlayerHost.Errors);
+        Host.Fresh();
+        PlayerPrefs.SetString("Language", "french");
+        Assert.Equal(3, Build().Tiles.Length);
         Assert.Empty(PlayerHost.Errors);
     }
 
@@ -268,6 +273,9 @@ public class SpellingTests
         var cell = tile.parent;
         Drag(tile, s.Slot(3));
         Assert.Same(cell, tile.parent);
+        Spell(s, "SEA LION");
+        s.Check();
+        Assert.Equal(1, s.cs.score);
         Assert.Empty(PlayerHost.Errors);
     }
 }
