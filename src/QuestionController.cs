@@ -64,7 +64,7 @@ public class QuestionController : MonoBehaviour
         }
         else if (Application.platform == RuntimePlatform.OSXPlayer) //MAC
         {
-            pathfordownload = Application.dataPath + "/Data/StreamingAssets/Resources/info/";
+            pathfordownload = Application.dataPath + "/Resources/Data/StreamingAssets/Resources/info/";
             downloadpathadd = "file:" + pathfordownload;
         }
         else //WINDOWS OR OTHER

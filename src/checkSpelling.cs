@@ -79,8 +79,8 @@ public class checkSpelling : MonoBehaviour, IHasChanged
         else if (Application.platform == RuntimePlatform.OSXPlayer)
         {
 
-            imagepath = Application.dataPath + "/Data/StreamingAssets/Resources/BigAnimalImage/";
-            offlinethumbTexPath = Application.dataPath + "/Data/StreamingAssets/Resources/info/";
+            imagepath = Application.dataPath + "/Resources/Data/StreamingAssets/Resources/BigAnimalImage/";
+            offlinethumbTexPath = Application.dataPath + "/Resources/Data/StreamingAssets/Resources/info/";
             // The macOS branch uses "file:" without the double slash, both here and for the animal
             // image.
             offlinePath = "file:" + offlinethumbTexPath;
