@@ -225,9 +225,8 @@ public class MainDataAnimal : MonoBehaviour {
 
         yield return getflag.SendWebRequest();
 
-        // Only HTTP errors are checked. A network error still reaches the sprite code with
-        // whatever texture the handler holds.
-        if (!getflag.isHttpError)
+        // A missing flag file is a network error, so both kinds leave the flag as it is.
+        if (!getflag.isNetworkError && !getflag.isHttpError)
         {
             flag.GetChild(0).GetComponent<Image>().sprite = Sprite.Create(texDl.texture, new Rect(0, 0, texDl.texture.width, texDl.texture.height), Vector2.zero);
             
@@ -238,6 +237,7 @@ public class MainDataAnimal : MonoBehaviour {
                 
             }
         }
+        getflag.Dispose();
 	}
 
     /// <summary>
@@ -348,7 +348,7 @@ public class MainDataAnimal : MonoBehaviour {
 
         yield return getlangdata.SendWebRequest();
 
-        if (!getlangdata.isHttpError)
+        if (!getlangdata.isNetworkError && !getlangdata.isHttpError)
         {
            textData loadeddata = JsonUtility.FromJson<textData>(getlangdata.downloadHandler.text);
 
@@ -381,6 +381,7 @@ public class MainDataAnimal : MonoBehaviour {
                 }
             }
         }
+        getlangdata.Dispose();
 
         // This runs even when the request fails, so the label keeps the previous language's title.
         PosObj.GetChild(0).GetChild(0).GetComponent<Text> ().text = _animData[selection].TitleName.Replace ("_", " ");
@@ -576,8 +577,6 @@ public class MainDataAnimal : MonoBehaviour {
 	//method Link keluar aplikasi
 	public void openUrlProduct(int type){
 		if (Application.platform == RuntimePlatform.Android) {
-			// A fixed market link is opened first, before the type-specific link.
-			Application.OpenURL("market://details?id=com.example.android");
 			if (type == 0) {
                 Application.OpenURL("market://details?id=com.RalveZa.Animal4DPlus");
             } else if (type == 1) {

@@ -30,7 +30,7 @@ public class openSidebar : MonoBehaviour {
 		}
 	}
 
-	void Disabled(){
+	void OnDisable(){
 		openBar = false;
 		anims.SetBool("openBar", false);
 	}

@@ -43,8 +43,7 @@ public class streamAudio : MonoBehaviour
     {
         if (checkrunning)
         {
-        // StopCoroutine is given a new enumerator, not the running one.
-        StopCoroutine( checkaudio());
+        StopAllCoroutines();
             changeVolume(1f);
             checkrunning = false;
         }
@@ -54,7 +53,7 @@ public class streamAudio : MonoBehaviour
     public void checkaudiofcn(){
         if (checkrunning)
         {
-            StopCoroutine(checkaudio());
+            StopAllCoroutines();
             checkrunning = false;
         }
         StartCoroutine(checkaudio());
@@ -82,9 +81,11 @@ public class streamAudio : MonoBehaviour
            streamAudio.audiolink dataaudio = JsonUtility.FromJson<audiolink>(checkaudio.downloadHandler.text);
            www = UnityWebRequestMultimedia.GetAudioClip(dataaudio.link, AudioType.WAV);
                 yield return www.SendWebRequest();
+                if (www.error == null) {
                 source = GetComponent<AudioSource>();
                 source.clip = DownloadHandlerAudioClip.GetContent(www);
                 soundexist = true;
+                }
             }
     }
        else {
@@ -98,7 +99,7 @@ public class streamAudio : MonoBehaviour
 
     void OnGUI()
     {
-        if (soundexist)
+        if (soundexist && source != null)
         {
             GUI.depth = -2;
             // Sizes come from screen height so the button keeps its shape across aspect ratios.

@@ -252,6 +252,9 @@ public class voiceover_Module_Script : MonoBehaviour {
 		        yield return uwr.SendWebRequest();
 				Debug.Log("load ok");
 		        AssetBundle bundle = DownloadHandlerAssetBundle.GetContent(uwr);
+				uwr.Dispose();
+				// An unreadable cached file gives no bundle; that level is skipped.
+				if(bundle == null) continue;
 				yield return new WaitForEndOfFrame();
 				// The asset inside the bundle must carry the name in its original case, while the
 				// file on disk is lower-cased.
@@ -265,9 +268,7 @@ public class voiceover_Module_Script : MonoBehaviour {
 					_DataVo.InsertData_PreeSchl(Tobj.VoData.Length);
 				}
 				yield return null;
-				// The loop runs to the third-grade length for both levels, so a pre-school pack
-				// must hold at least that many entries.
-				for (int Lengthj = 0; Lengthj < _DataVo.thrdGrade.Length; Lengthj++) {
+				for (int Lengthj = 0; Lengthj < Tobj.VoData.Length; Lengthj++) {
 					if(NameGradeContain[i].Contains("3rdGrade")){
 						_DataVo.thrdGrade[Lengthj] = new ThrdGrade();
 						_DataVo.thrdGrade[Lengthj].Name = Tobj.VoData[Lengthj].Name;
@@ -355,7 +356,7 @@ public class voiceover_Module_Script : MonoBehaviour {
 					} else{
 						// Uses the third-grade index i for preSchl too, so both arrays must list
 						// animals in the same order.
-						if(_DataVo.preeSchl[i].TitleName_PreeSchl != null){
+						if(_DataVo.preeSchl != null && _DataVo.preeSchl[i].TitleName_PreeSchl != null){
 							AS.clip = _DataVo.preeSchl[i].TitleName_PreeSchl;
 						}
 					}
@@ -387,14 +388,19 @@ public class voiceover_Module_Script : MonoBehaviour {
 	/// animal. Child 2 is shown only for Korean.
 	/// </summary>
 	public void AudioCheck(string nameClip){
-		for (int i = 0; i < _DataVo.thrdGrade.Length; i++) {
-			if(_DataVo.thrdGrade[i].Name == nameClip){
-				if(_DataVo.thrdGrade[i].Desc_ThrdGrade == null){
-					BtnOf.transform.GetChild(1).gameObject.SetActive(true);
-				} else {
-					BtnOf.transform.GetChild(1).gameObject.SetActive(false);
+		// No third-grade data means that level is shown as unavailable.
+		if(_DataVo.thrdGrade != null){
+			for (int i = 0; i < _DataVo.thrdGrade.Length; i++) {
+				if(_DataVo.thrdGrade[i].Name == nameClip){
+					if(_DataVo.thrdGrade[i].Desc_ThrdGrade == null){
+						BtnOf.transform.GetChild(1).gameObject.SetActive(true);
+					} else {
+						BtnOf.transform.GetChild(1).gameObject.SetActive(false);
+					}
 				}
 			}
+		} else{
+			BtnOf.transform.GetChild(1).gameObject.SetActive(true);
 		}
 
 		// No pre-school data means that level is shown as unavailable.
@@ -430,15 +436,15 @@ public class voiceover_Module_Script : MonoBehaviour {
 	public void soundActive(string nameClip){
 		timeleft = 0f;
 		AS.clip = null;
-		// Same lookup as playTitle but for description clips. It assumes thrdGrade is not null.
-		for (int i = 0; i < _DataVo.thrdGrade.Length; i++) {
+		// Same lookup as playTitle but for description clips; with no third-grade data nothing plays.
+		for (int i = 0; _DataVo.thrdGrade != null && i < _DataVo.thrdGrade.Length; i++) {
 			if(nameClip == _DataVo.thrdGrade[i].Name){
 				if(_Variation == 1){
 					if(_DataVo.thrdGrade[i].Desc_ThrdGrade != null){
 						AS.clip = _DataVo.thrdGrade[i].Desc_ThrdGrade;
 					}
 				} else{
-					if(_DataVo.preeSchl[i].Desc_PreeSchl != null){
+					if(_DataVo.preeSchl != null && _DataVo.preeSchl[i].Desc_PreeSchl != null){
 						AS.clip = _DataVo.preeSchl[i].Desc_PreeSchl;
 					}
 				}

@@ -222,8 +222,8 @@ public class LanguageTests
         Assert.Equal("turkish", PlayerPrefs.GetString("Language"));
         Assert.Equal("", s.md.animData[0].TitleName);
         Assert.Equal("before", s.uiText.text);
-        Assert.True(s.vo.loader.activeSelf);
-        Assert.Equal(2, PlayerHost.Errors.Count(e => e is System.NullReferenceException));
+        Assert.False(s.vo.loader.activeSelf);
+        Assert.Equal(1, PlayerHost.Errors.Count(e => e is System.NullReferenceException));
     }
 
     [Fact]

@@ -161,6 +161,14 @@ public class LibraryTests
         Assert.Equal(1, PlayerPrefs.GetInt("labeled"));
         Assert.Equal(new[] { true, false, true }, Off);
         Assert.False(Directory.Exists(Vo.absolutePath + "sound"));
+
+        // a missing language file keeps the titles and still loads the narration
+        File.Delete(Host.Info("LanguageDatabahasa.txt"));
+        Md.language = "bahasa";
+        Md.updatelanguageapp();
+        Assert.True(PlayerHost.RunUntil(() => !Vo.loader.activeSelf, 300));
+        Assert.Equal("Lion", Md.animData[Lion].TitleName);
+        Assert.Equal("bahasa_3rdgrade_ant_desc", Vo.dataVo.thrdGrade[Ant].Desc_ThrdGrade.name);
         Assert.Empty(PlayerHost.Errors);
     }
 
@@ -189,6 +197,22 @@ public class LibraryTests
         Assert.DoesNotContain(Md.ASAnimal, a => a.clip != null);
         Assert.Equal(1, PlayerPrefs.GetInt("labeled"));
         Assert.Empty(PlayerHost.Errors);
+
+        // offline, pre-school on disk and third grade absent, then unreadable pre-school and third grade
+        foreach (var broken in new[] { false, true })
+        {
+            Host.Fresh();
+            PlayerHost.WebRoot = null;
+            sound = Path.Combine(PlayerHost.DataPath, "StreamingAssets/Resources/sound/");
+            Directory.CreateDirectory(sound);
+            File.Copy(Host.Root + Cdn + "vo_bahasa_pre-school", sound + "vo_bahasa_pre-school");
+            if (broken) File.Copy(Host.Root + Cdn + "vo_bahasa_3rdgrade", sound + "vo_bahasa_3rdgrade");
+            if (broken) File.WriteAllText(sound + "vo_bahasa_pre-school", "broken");
+            Selected("bahasa", Ant, 3.2f);
+            Assert.Equal(1, Vo.hitungdata);
+            Assert.Equal(broken ? "bahasa_3rdgrade_ant_desc" : null, Clip);
+            Assert.Empty(PlayerHost.Errors);
+        }
     }
 
     [Fact]
@@ -238,6 +262,12 @@ public class LibraryTests
         Assert.False(Vo.AS.isPlaying);
         Assert.True(Model(Lion).isPlaying);
         Assert.Equal(new[] { false, true, false, false, true, false }, Levels);
+
+        // english has no pre-school level: choosing it, then the next card, plays no narration
+        Vo.btnActif(Vo.BtnboardStory[0].gameObject);
+        Md.SelectItemObj(cards[Ant]);
+        PlayerHost.Run(3.2f);
+        Assert.Null(Clip);
         Assert.Empty(PlayerHost.Errors);
     }
 

@@ -151,6 +151,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return PlayerHost.StartCoroutine(this, routine); }
         public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines) if (c.Runs(routine)) c.stopped = true; }
+        public void StopAllCoroutines() { foreach (var c in coroutines) c.stopped = true; }
         public static void print(object message) { Debug.Log(message); }
     }
 
