@@ -197,14 +197,12 @@ public class pinchzoomrotate : MonoBehaviour {
     }
 
     /// <summary>
-    /// type is the posObject index, and only values 0 to 4 have a link. On Android a fixed URL
-    /// opens first, then the product link is opened.
+    /// type is the posObject index, and only values 0 to 4 have a link.
     /// </summary>
     public void openUrlProduct(int type)
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            Application.OpenURL("market://details?id=com.example.android");
             if (type == 0)
             {
                 Application.OpenURL("market://details?id=com.RalveZa.Animal4DPlus");

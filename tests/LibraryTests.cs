@@ -326,6 +326,10 @@ public class LibraryTests
         Md.openUrlProduct(2);
         Md.openUrlProduct(5);
         Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=com.RalveZa.SolarSys" }, PlayerHost.OpenedUrls);
+        PlayerHost.Platform = RuntimePlatform.Android;
+        Md.openUrlProduct(2);
+        Assert.Equal("market://details?id=com.RalveZa.SolarSys", PlayerHost.OpenedUrls[1]);
+        PlayerHost.Platform = RuntimePlatform.LinuxPlayer;
 
         Md.destroyGameObject(cards[Ant]);
         PlayerHost.Step();

@@ -171,6 +171,10 @@ public class ScreensTests
         Assert.False(v.UITap.activeSelf);
         v.OpenLink();
         Assert.Equal("https://play.google.com/store/apps/details?id=com.RalveZa.Cars4D", PlayerHost.OpenedUrls[0]);
+        PlayerHost.Platform = RuntimePlatform.Android;
+        v.OpenLink();
+        Assert.Equal("market://details?id=com.RalveZa.Cars4D", PlayerHost.OpenedUrls[1]);
+        PlayerHost.Platform = RuntimePlatform.LinuxPlayer;
 
         var parent = v.ParentObject.transform;
         Fingers(Finger(100, 0, TouchPhase.Began)); Fingers(Finger(160, 60)); Fingers(Finger(160, 0, TouchPhase.Ended)); Fingers();
