@@ -119,9 +119,10 @@ public class GameController : MonoBehaviour
     {
         Debug.Log("Grade : " + PlayerPrefs.GetInt("labeled"));
 
-        int tmp = PlayerPrefs.GetInt("labeled");
+        int tmp = PlayerPrefs.GetInt("labeled", 1);
 
-        // Needs at least two entries in _GradeData. A stored 0 is pre-school, any other value grade 1-3.
+        // Needs at least two entries in _GradeData. A stored 0 is pre-school; any other value, or
+        // none stored, is grade 1-3.
         if (tmp == 0)
         {
             _CurrentGrade = _GradeData[0];
