@@ -253,8 +253,11 @@ public class voiceover_Module_Script : MonoBehaviour {
 				Debug.Log("load ok");
 		        AssetBundle bundle = DownloadHandlerAssetBundle.GetContent(uwr);
 				uwr.Dispose();
-				// An unreadable cached file gives no bundle; that level is skipped.
-				if(bundle == null) continue;
+				// An unreadable cached file gives no bundle; that level is cleared and skipped.
+				if(bundle == null){
+					if(NameGradeContain[i].Contains("3rdGrade")) _DataVo.thrdGrade = null; else _DataVo.preeSchl = null;
+					continue;
+				}
 				yield return new WaitForEndOfFrame();
 				// The asset inside the bundle must carry the name in its original case, while the
 				// file on disk is lower-cased.
