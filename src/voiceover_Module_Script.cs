@@ -391,18 +391,17 @@ public class voiceover_Module_Script : MonoBehaviour {
 	/// animal. Child 2 is shown only for Korean.
 	/// </summary>
 	public void AudioCheck(string nameClip){
-		// No third-grade data means that level is shown as unavailable.
-		if(_DataVo.thrdGrade != null){
-			for (int i = 0; i < _DataVo.thrdGrade.Length; i++) {
-				if(_DataVo.thrdGrade[i].Name == nameClip){
-					if(_DataVo.thrdGrade[i].Desc_ThrdGrade == null){
-						BtnOf.transform.GetChild(1).gameObject.SetActive(true);
-					} else {
-						BtnOf.transform.GetChild(1).gameObject.SetActive(false);
-					}
+		for (int i = 0; _DataVo.thrdGrade != null && i < _DataVo.thrdGrade.Length; i++) {
+			if(_DataVo.thrdGrade[i].Name == nameClip){
+				if(_DataVo.thrdGrade[i].Desc_ThrdGrade == null){
+					BtnOf.transform.GetChild(1).gameObject.SetActive(true);
+				} else {
+					BtnOf.transform.GetChild(1).gameObject.SetActive(false);
 				}
 			}
-		} else{
+		}
+		// No third-grade data means that level is shown as unavailable.
+		if(_DataVo.thrdGrade == null){
 			BtnOf.transform.GetChild(1).gameObject.SetActive(true);
 		}
 
