@@ -24,13 +24,13 @@ public class AnimalsAI3 : MonoBehaviour
     /// <summary>
     /// Full-path state hashes ("Base Layer." and the state name), compared against fullPathHash.
     /// </summary>
-    static int ambilPisang = Animator.StringToHash("Base Layer.makan_pisang");
+    static int makanPisang = Animator.StringToHash("Base Layer.makan_pisang");
     static int ground = Animator.StringToHash("Base Layer.ground");
     static int diam = Animator.StringToHash("Base Layer.diam");
     static int diam1 = Animator.StringToHash("Base Layer.diam1");
     static int makan = Animator.StringToHash("Base Layer.makan");
 
-    AnimatorStateInfo cuurentBaseState;
+    AnimatorStateInfo currentBaseState;
     Quaternion diffRotation;
 
     void Start()
@@ -69,15 +69,15 @@ public class AnimalsAI3 : MonoBehaviour
         // listed here never react to food.
         if (animalType == 12)
         {
-            cuurentBaseState = anim.GetCurrentAnimatorStateInfo(0);
+            currentBaseState = anim.GetCurrentAnimatorStateInfo(0);
 
             // When both food slots 0 and 8 are active, slot 0 wins.
             if ((MainData.foodActive[0] && detected) || (MainData.foodActive[8] && detected))
             {
      
-                // While the banana-taking state plays, the animal is left alone so that animation
+                // While the banana-eating state plays, the animal is left alone so that animation
                 // is not cut short.
-                if (animalType != 12 || cuurentBaseState.fullPathHash != ambilPisang)
+                if (animalType != 12 || currentBaseState.fullPathHash != makanPisang)
                 {
                     if (MainData.foodActive[0] && !MainData.foodActive[8])
                     {
@@ -95,7 +95,7 @@ public class AnimalsAI3 : MonoBehaviour
             }
             else
             {
-                if (animalType != 12 || cuurentBaseState.fullPathHash != ambilPisang)
+                if (animalType != 12 || currentBaseState.fullPathHash != makanPisang)
                 {
                     backtoPosition();
                 }
@@ -131,7 +131,7 @@ public class AnimalsAI3 : MonoBehaviour
         {
             // Type 5 reads the state here because lookAndMove and backtoPosition test its ground,
             // diam, diam1 and makan states before turning or moving.
-            cuurentBaseState = anim.GetCurrentAnimatorStateInfo(0);
+            currentBaseState = anim.GetCurrentAnimatorStateInfo(0);
             if (MainData.foodActive[3] && detected)
             {
                 lookAndMove(data.foodObj[3].transform);
@@ -196,7 +196,7 @@ public class AnimalsAI3 : MonoBehaviour
         target.position = foodItem.position;
         if (Vector3.Distance(_transform.position, foodItem.position) < distance)
         {
-            if (animalType != 12 || cuurentBaseState.fullPathHash != ambilPisang)
+            if (animalType != 12 || currentBaseState.fullPathHash != makanPisang)
             {
                 anim.SetBool("eat", true);
                 anim.SetBool("walk", false);
@@ -206,7 +206,7 @@ public class AnimalsAI3 : MonoBehaviour
             if (!rayObj.frontFood)
             {
                 // For type 5, turning is held off while it is in a ground, rest or eating state.
-                if(animalType != 5 || (cuurentBaseState.fullPathHash != ground && cuurentBaseState.fullPathHash != diam && cuurentBaseState.fullPathHash != diam1 && cuurentBaseState.fullPathHash != makan))
+                if(animalType != 5 || (currentBaseState.fullPathHash != ground && currentBaseState.fullPathHash != diam && currentBaseState.fullPathHash != diam1 && currentBaseState.fullPathHash != makan))
                 {
                     // LookRotation uses self minus target, so the model's forward axis is taken to
                     // face away from the food.
@@ -223,7 +223,7 @@ public class AnimalsAI3 : MonoBehaviour
 
             if (!rayObj.frontEnemy)
             {
-                if(animalType != 5 || (cuurentBaseState.fullPathHash != ground && cuurentBaseState.fullPathHash != diam && cuurentBaseState.fullPathHash != diam1 && cuurentBaseState.fullPathHash != makan))
+                if(animalType != 5 || (currentBaseState.fullPathHash != ground && currentBaseState.fullPathHash != diam && currentBaseState.fullPathHash != diam1 && currentBaseState.fullPathHash != makan))
                 {
                     Quaternion targetRotation = Quaternion.LookRotation(_transform.position - target.position);
                     _transform.rotation = Quaternion.Slerp(_transform.rotation, targetRotation, Time.deltaTime * rotationSpeed);
@@ -268,7 +268,7 @@ public class AnimalsAI3 : MonoBehaviour
                 detected = false;
             }
 
-            if (animalType != 5 || (cuurentBaseState.fullPathHash != ground && cuurentBaseState.fullPathHash != diam && cuurentBaseState.fullPathHash != diam1 && cuurentBaseState.fullPathHash != makan))
+            if (animalType != 5 || (currentBaseState.fullPathHash != ground && currentBaseState.fullPathHash != diam && currentBaseState.fullPathHash != diam1 && currentBaseState.fullPathHash != makan))
             {
                 diffRotation = Quaternion.LookRotation(_transform.position - basePos.position);
                 _transform.rotation = Quaternion.Slerp(_transform.rotation, diffRotation, Time.deltaTime * rotationSpeed);
@@ -281,7 +281,7 @@ public class AnimalsAI3 : MonoBehaviour
         }
         else
         {
-            if (animalType != 12 || cuurentBaseState.fullPathHash != ambilPisang)
+            if (animalType != 12 || currentBaseState.fullPathHash != makanPisang)
             {
                 anim.SetBool("idle", true);
                 anim.SetBool("walk", false);

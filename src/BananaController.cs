@@ -10,7 +10,7 @@ public class BananaController : MonoBehaviour {
 
 	public GameObject banana;
 
-	private AnimatorStateInfo cuurentBaseState;
+	private AnimatorStateInfo currentBaseState;
 
 	/// <summary>
 	/// Full-path hashes; LateUpdate compares them against fullPathHash.
@@ -72,14 +72,14 @@ public class BananaController : MonoBehaviour {
 	/// Runs after the Animator has updated this frame, so the state read here is current.
 	/// </summary>
 	void LateUpdate(){
-		cuurentBaseState = anim.GetCurrentAnimatorStateInfo(0);
+		currentBaseState = anim.GetCurrentAnimatorStateInfo(0);
 
-		if (cuurentBaseState.fullPathHash==ambilPisang && bananaActive ) {
+		if (currentBaseState.fullPathHash==ambilPisang && bananaActive ) {
 			
 			bananaActive=false;
 			banana.SetActive(false);
 		}
-		if (cuurentBaseState.fullPathHash==makanPisang && !bananaActive ) {
+		if (currentBaseState.fullPathHash==makanPisang && !bananaActive ) {
 			
 			bananaActive=true;
 			banana.SetActive(true);
