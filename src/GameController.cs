@@ -126,7 +126,7 @@ public class GameController : MonoBehaviour
         if (tmp == 0)
         {
             _CurrentGrade = _GradeData[0];
-            _QuestionsData = _QuestionController.QuestionDtataGradePreSchool;
+            _QuestionsData = _QuestionController.QuestionsDataGradePreSchool;
         }
         else
         {

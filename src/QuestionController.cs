@@ -30,7 +30,7 @@ public class QuestionController : MonoBehaviour
         }
     }
 
-    public QuestionData[] QuestionDtataGradePreSchool
+    public QuestionData[] QuestionsDataGradePreSchool
     {
         get
         {

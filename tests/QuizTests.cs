@@ -86,7 +86,7 @@ public class QuizTests
         Assert.Equal(("I am big and furry.", "Which animal says moo?"), (data[1].Name, data[2].Description));
         Assert.Empty(Errors);
         q = Load(grade: 0);
-        Assert.Same(q.Questions.QuestionDtataGradePreSchool, q.Game.Get("_QuestionsData"));
+        Assert.Same(q.Questions.QuestionsDataGradePreSchool, q.Game.Get("_QuestionsData"));
     }
 
     [Fact]
