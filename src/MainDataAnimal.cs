@@ -315,19 +315,19 @@ public class MainDataAnimal : MonoBehaviour {
         Resources.UnloadUnusedAssets();
     }
 
-    public void GetTextureSidebar(int typeTesture)
+    public void GetTextureSidebar(int typeTexture)
     {
         // Library 0 uses sidebar sprite 1 and library 1 uses sprite 0. Any other value maps to the
         // sprite with its own index.
-        if (typeTesture == 0)
+        if (typeTexture == 0)
         {
-            typeTesture = 1;
+            typeTexture = 1;
         }
-        else if (typeTesture == 1)
+        else if (typeTexture == 1)
         {
-            typeTesture = 0;
+            typeTexture = 0;
         }
-        menu[7].transform.GetChild(0).GetComponent<Image>().sprite = sideBarTexture[typeTesture]; //buttonicon sidebar
+        menu[7].transform.GetChild(0).GetComponent<Image>().sprite = sideBarTexture[typeTexture]; //buttonicon sidebar
     }
 
     //method download header data

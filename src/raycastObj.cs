@@ -7,7 +7,7 @@ public class raycastObj : MonoBehaviour {
     public Transform otherTransform;
     Vector3 relativePoint;
 
-    float deploymentHeight;
+    float rayLength;
 
     public bool frontFood;
     public bool frontEnemy;
@@ -17,7 +17,7 @@ public class raycastObj : MonoBehaviour {
     {
         anim = transform.GetComponent<Animator>();
         // Ray length is the parent's AnimalsAI3 distance plus 2.
-        deploymentHeight = transform.parent.GetComponent<AnimalsAI3>().distance+2;
+        rayLength = transform.parent.GetComponent<AnimalsAI3>().distance+2;
     }
 
     // Update is called once per frame
@@ -26,7 +26,7 @@ public class raycastObj : MonoBehaviour {
 
         Ray ray = new Ray(transform.position, transform.forward);
 
-        Debug.DrawRay(transform.position, transform.forward * (deploymentHeight), Color.red);
+        Debug.DrawRay(transform.position, transform.forward * (rayLength), Color.red);
 
         if (anim.GetBool("eat"))
         { 
@@ -34,7 +34,7 @@ public class raycastObj : MonoBehaviour {
 
             RaycastHit hit;
 
-            if (Physics.Raycast(ray, out  hit, deploymentHeight))
+            if (Physics.Raycast(ray, out  hit, rayLength))
             {
 
                 // A hit that is not food leaves frontFood unchanged; only a clear ray resets it.
@@ -54,7 +54,7 @@ public class raycastObj : MonoBehaviour {
         {
             RaycastHit hit;
 
-            if (Physics.Raycast(ray, out  hit, deploymentHeight))
+            if (Physics.Raycast(ray, out  hit, rayLength))
             {
 
                 if (hit.collider.tag == "animal")
