@@ -83,8 +83,7 @@ public class QuestionController : MonoBehaviour
         getlangdata.Dispose();
         if (Qdata == null) yield break;
 
-        quetionDataParse _data = new quetionDataParse();
-        _data = JsonUtility.FromJson<quetionDataParse>(Qdata);
+        quetionDataParse _data = JsonUtility.FromJson<quetionDataParse>(Qdata);
 
         for (int i = 0; i < _data.data.Length; i++)
         {

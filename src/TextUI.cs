@@ -68,15 +68,13 @@ public class TextUI : MonoBehaviour
         }
         else { yield break; }
 
-        _textData = new textData();
         _textData = JsonUtility.FromJson<textData>(_QData);
 
         // Right-to-left text is converted with mirrored numbers. The style's font size is screen
         // height * 0.005, so a 1080 px screen gives 5.
         if (_textData.rtl)
         {
-            float _heightratio = 0;
-            _heightratio =  Screen.height * 0.005f;
+            float _heightratio = Screen.height * 0.005f;
             arabicStyle.fontSize = Mathf.FloorToInt(_heightratio);
             string correctvalue = RTL.Convert(_textData.ui[idx], RTL.NumberFormat.Mirror);
             // "<br>" becomes a newline; "<br />" and "<br/>" are removed.

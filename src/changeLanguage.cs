@@ -60,8 +60,7 @@ public class changeLanguage : MonoBehaviour
         // A missing file or failed request leaves the texts as they are.
         if (!wwwData.isNetworkError && !wwwData.isHttpError)
         {
-            textData td = new textData();
-            td = JsonUtility.FromJson<textData>(wwwData.downloadHandler.text);
+            textData td = JsonUtility.FromJson<textData>(wwwData.downloadHandler.text);
 
             rtllanguage = td.rtl;
             // Text element i takes ui entry i + 38, so the ui array needs at least

@@ -85,8 +85,7 @@ public class changelanguagebtn : MonoBehaviour {
         // untouched.
         if (getlinkstore.isNetworkError == false && getlinkstore.downloadHandler.text.Length >= 10)
         {
-            AccessCountry data = new AccessCountry();
-            data = JsonUtility.FromJson<AccessCountry>(getlinkstore.downloadHandler.text);
+            AccessCountry data = JsonUtility.FromJson<AccessCountry>(getlinkstore.downloadHandler.text);
             // A store link of five characters or fewer keeps the previously saved one.
             if (data.store_url != null && data.store_url.Length > 5)
             {
@@ -142,8 +141,7 @@ public class changelanguagebtn : MonoBehaviour {
             }
             yield break;
         }
-        var datalistlanguage = new languagelistdata();
-        datalistlanguage = JsonUtility.FromJson<languagelistdata>(getlangdata.downloadHandler.text);
+        var datalistlanguage = JsonUtility.FromJson<languagelistdata>(getlangdata.downloadHandler.text);
         getlangdata.Dispose();
 
 
@@ -178,7 +176,7 @@ public class changelanguagebtn : MonoBehaviour {
             {
                 Image img = btn.transform.GetChild(1).GetComponent<Image>();
                 // Pivot (0,0) puts the sprite origin at the bottom-left corner.
-                img.sprite = Sprite.Create(texDl.texture, new Rect(0f, 0f, (float)texDl.texture.width, (float)texDl.texture.height), new Vector2());
+                img.sprite = Sprite.Create(texDl.texture, new Rect(0f, 0f, texDl.texture.width, texDl.texture.height), new Vector2());
 
                 // Substring match on the stored language decides which flag shows as current.
                 if (language.Contains(btn.name))

@@ -127,8 +127,7 @@ public class checkSpelling : MonoBehaviour, IHasChanged
         if (wwwData.isNetworkError == false && wwwData.isHttpError == false)
         {
 
-            textData jsondata = new textData();
-            jsondata = JsonUtility.FromJson<textData>(wwwData.downloadHandler.text);
+            textData jsondata = JsonUtility.FromJson<textData>(wwwData.downloadHandler.text);
             rtllanguage = jsondata.rtl;
             for (int _index = 0; _index < textEditObj.Length; _index++)
             {

@@ -106,8 +106,7 @@ public class createjason : MonoBehaviour {
             if (getlangdata.isNetworkError || getlangdata.isHttpError) continue;
 
 
-            textData jsondata = new textData();
-            jsondata = JsonUtility.FromJson<textData>(getlangdata.downloadHandler.text);
+            textData jsondata = JsonUtility.FromJson<textData>(getlangdata.downloadHandler.text);
             getlangdata.Dispose();
             // Any descriptions in the source file are replaced; slots 0 to 33 are filled from
             // numbered files.

@@ -227,9 +227,7 @@ public class menuBtnAnimal : MonoBehaviour {
 
         if (!wwwData.isNetworkError && !wwwData.isHttpError)
         {
-            textData dataText = new textData();
-
-            dataText = JsonUtility.FromJson<textData>(wwwData.downloadHandler.text);
+            textData dataText = JsonUtility.FromJson<textData>(wwwData.downloadHandler.text);
             rtllanguage = dataText.rtl;
             
             for (var i = 0; i < textEditObj.Length; i++)
@@ -249,14 +247,12 @@ public class menuBtnAnimal : MonoBehaviour {
 
                             maxLineWidth=(textEditObj[i].GetComponent<Text>().rectTransform.rect.width * cnvs.scaleFactor)* 0.85f;
 
-                            var newFontSize = 0f;
-                            newFontSize = Screen.height*0.025f;
+                            var newFontSize = Screen.height*0.025f;
 
                             arabicStyle.fontSize = Mathf.FloorToInt(newFontSize);
                             // Both "<br>" and its reversed ">br<" become newlines in case the tag
                             // was flipped.
-                            string ArString = RTL.ConvertWordWrap(dataText.ui[i + 34].Replace("<br>","\n").Replace(">br<","\n"), maxLineWidth, arabicStyle,RTL.NumberFormat.VisualFarsi,false);
-                            textEditObj[i].text =ArString;
+                            textEditObj[i].text = RTL.ConvertWordWrap(dataText.ui[i + 34].Replace("<br>","\n").Replace(">br<","\n"), maxLineWidth, arabicStyle,RTL.NumberFormat.VisualFarsi,false);
                             
                         }
                         else

@@ -360,8 +360,7 @@ public class selfiesControl : MonoBehaviour {
 
         if (!wwwData.isNetworkError && !wwwData.isHttpError)
         {
-            textData td = new textData();
-            td = JsonUtility.FromJson<textData>(wwwData.downloadHandler.text);
+            textData td = JsonUtility.FromJson<textData>(wwwData.downloadHandler.text);
 
             bool rtllanguage = td.rtl;
             for (int i = 0; i < textEditObj.Length; i++)

@@ -97,10 +97,9 @@ public class usingjason : MonoBehaviour
 
         Save(handler.data, offlinethumbTexPath + "listlanguage.txt");
 
-        languagelistdata datalistlanguage = new languagelistdata();
         // listlanguage.txt must be JSON with a country array; a null result or missing array
         // throws on the loop below.
-        datalistlanguage = JsonUtility.FromJson<languagelistdata>(listdata.downloadHandler.text);
+        languagelistdata datalistlanguage = JsonUtility.FromJson<languagelistdata>(listdata.downloadHandler.text);
         listdata.Dispose();
 
         int l1 = 0;
@@ -211,8 +210,7 @@ public class usingjason : MonoBehaviour
 
             if (!getlangdata.isHttpError && getlangdata.downloadHandler.text.Length >= 10)
             {
-                AccessCountry dataaccess = new AccessCountry();
-                dataaccess = JsonUtility.FromJson<AccessCountry>(getlangdata.downloadHandler.text);
+                AccessCountry dataaccess = JsonUtility.FromJson<AccessCountry>(getlangdata.downloadHandler.text);
 
                 // Store links of 5 characters or fewer are ignored.
                 if (dataaccess.store_url != null && dataaccess.store_url.Length > 5)
