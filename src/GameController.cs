@@ -119,11 +119,11 @@ public class GameController : MonoBehaviour
     {
         Debug.Log("Grade : " + PlayerPrefs.GetInt("labeled"));
 
-        int tmp = PlayerPrefs.GetInt("labeled", 1);
+        int grade = PlayerPrefs.GetInt("labeled", 1);
 
         // Needs at least two entries in _GradeData. A stored 0 is pre-school; any other value, or
         // none stored, is grade 1-3.
-        if (tmp == 0)
+        if (grade == 0)
         {
             _CurrentGrade = _GradeData[0];
             _QuestionsData = _QuestionController.QuestionsDataGradePreSchool;

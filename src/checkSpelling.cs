@@ -285,10 +285,10 @@ public class checkSpelling : MonoBehaviour, IHasChanged
                 {
                     puzzleColor = 6;
                 }
-                Transform do2 = Instantiate(puzzleObj[puzzleColor]);
-                do2.SetParent(PanelGame[0]);
-                do2.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                do2.GetChild(0).GetChild(0).GetComponent<Text>().text = "" + charList[i];
+                Transform tile = Instantiate(puzzleObj[puzzleColor]);
+                tile.SetParent(PanelGame[0]);
+                tile.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                tile.GetChild(0).GetChild(0).GetComponent<Text>().text = "" + charList[i];
             }
             else
             {

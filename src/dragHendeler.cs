@@ -10,7 +10,7 @@ public class dragHendeler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
     /// Static: only one tile can be dragged at a time, and slot.OnDrop reads it.
     /// </summary>
     public static GameObject itemBeingDragged;
-    int tet;
+    int dragCount;
 
     // Start is called before the first frame update
     void Start()
@@ -21,7 +21,7 @@ public class dragHendeler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        tet = 0;
+        dragCount = 0;
         itemBeingDragged = gameObject;
         startPosition = transform.position;
         startParent = transform.parent;
@@ -31,7 +31,7 @@ public class dragHendeler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
     }
     public void OnDrag(PointerEventData eventData)
     {
-        tet += 1;
+        dragCount += 1;
         transform.position = Input.mousePosition;
     }
     public void OnEndDrag(PointerEventData eventData)

@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class layoutGroupSize : MonoBehaviour
 {
-    private GridLayoutGroup Gl;
+    private GridLayoutGroup grid;
     public float cellsizeX;
     public float cellsizeY;
     public float spasingY;
@@ -24,7 +24,7 @@ public class layoutGroupSize : MonoBehaviour
     IEnumerator Start()
     {
         parentObj = transform.parent.GetComponent<RectTransform>();
-        Gl = GetComponent<GridLayoutGroup>();
+        grid = GetComponent<GridLayoutGroup>();
 
         // Waits half a second so the parent rect has its final size before it is read; the layout
         // is set only once.
@@ -36,24 +36,24 @@ public class layoutGroupSize : MonoBehaviour
     {
         if (width)
         {
-            Gl.cellSize = new Vector2(cellsizeX * parentObj.rect.width, cellsizeY * parentObj.rect.width);
-            Gl.spacing = new Vector2(spasingX * parentObj.rect.width, spasingY * parentObj.rect.width);
+            grid.cellSize = new Vector2(cellsizeX * parentObj.rect.width, cellsizeY * parentObj.rect.width);
+            grid.spacing = new Vector2(spasingX * parentObj.rect.width, spasingY * parentObj.rect.width);
             // Integer math: with paddingbottom 2 and width 455.7, the width truncates to 455,
             // 2*455 = 910, and 910/10 gives 91.
-            Gl.padding.bottom = paddingbottom * (int)parentObj.rect.width / 10;
-            Gl.padding.top = paddingtop * (int)parentObj.rect.width / 10;
-            Gl.padding.left = paddingleft * (int)parentObj.rect.width / 10;
-            Gl.padding.right = paddingright * (int)parentObj.rect.width / 10;
+            grid.padding.bottom = paddingbottom * (int)parentObj.rect.width / 10;
+            grid.padding.top = paddingtop * (int)parentObj.rect.width / 10;
+            grid.padding.left = paddingleft * (int)parentObj.rect.width / 10;
+            grid.padding.right = paddingright * (int)parentObj.rect.width / 10;
         }
         else
         {
             // Used when width is false, for grids that follow the parent's height.
-            Gl.cellSize = new Vector2(cellsizeX * parentObj.rect.height, cellsizeY * parentObj.rect.height);
-            Gl.spacing = new Vector2(spasingX * parentObj.rect.height, spasingY * parentObj.rect.height);
-            Gl.padding.bottom = paddingbottom * (int)parentObj.rect.height / 10;
-            Gl.padding.top = paddingtop * (int)parentObj.rect.height / 10;
-            Gl.padding.left = paddingleft * (int)parentObj.rect.height / 10;
-            Gl.padding.right = paddingright * (int)parentObj.rect.height / 10;
+            grid.cellSize = new Vector2(cellsizeX * parentObj.rect.height, cellsizeY * parentObj.rect.height);
+            grid.spacing = new Vector2(spasingX * parentObj.rect.height, spasingY * parentObj.rect.height);
+            grid.padding.bottom = paddingbottom * (int)parentObj.rect.height / 10;
+            grid.padding.top = paddingtop * (int)parentObj.rect.height / 10;
+            grid.padding.left = paddingleft * (int)parentObj.rect.height / 10;
+            grid.padding.right = paddingright * (int)parentObj.rect.height / 10;
         }
     }
 

@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 
 public class loadflag : MonoBehaviour {
 	public Image flag;
-	private Texture2D tmp;
+	private Texture2D flagTexture;
 	private string dafaultpathdata;
 	private string getdefaultdata;
 
@@ -42,14 +42,14 @@ public class loadflag : MonoBehaviour {
 
 		// A missing or unreadable flag file leaves the flag as it is.
 		if (!wwwTexture.isNetworkError && !wwwTexture.isHttpError) {
-			tmp = texDl.texture;
+			flagTexture = texDl.texture;
 		}
 		wwwTexture.Dispose();
-		if (tmp == null) yield break;
+		if (flagTexture == null) yield break;
 		// Pivot at the centre and 100 pixels per unit, so the sprite is sized from the texture's
 		// own pixels.
-		Rect rec = new Rect(0, 0, tmp.width, tmp.height);
-        flag.sprite = Sprite.Create(tmp, rec, new Vector2(0.5f, 0.5f), 100);
+		Rect rec = new Rect(0, 0, flagTexture.width, flagTexture.height);
+        flag.sprite = Sprite.Create(flagTexture, rec, new Vector2(0.5f, 0.5f), 100);
 	}
 
 	public void GetScene(string nameScene){

@@ -194,32 +194,32 @@ public class menuBtnAnimal : MonoBehaviour {
             }
         }
 
-        string pathh = "";
+        string path = "";
         string pathdata = "";
    
         // Each platform has its own folder and file URL form for the language files; the file name
         // is LanguageData plus the language key.
         if (Application.platform == RuntimePlatform.Android)
         {
-            pathh = Application.persistentDataPath + "/Resources/info/";
-            pathdata = "file:///" + pathh;
+            path = Application.persistentDataPath + "/Resources/info/";
+            pathdata = "file:///" + path;
 
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            pathh = Application.persistentDataPath + "/Resources/info/";
-            pathdata = "file:" + pathh;
+            path = Application.persistentDataPath + "/Resources/info/";
+            pathdata = "file:" + path;
         }
 		else if(Application.platform == RuntimePlatform.OSXPlayer)
         {
-            pathh = Application.dataPath + "/Resources/Data/StreamingAssets/Resources/info/";
+            path = Application.dataPath + "/Resources/Data/StreamingAssets/Resources/info/";
 
-            pathdata = "file:" + pathh;
+            pathdata = "file:" + path;
         }
         else
         {
-            pathh = Application.dataPath + "/StreamingAssets/Resources/info/";
-            pathdata = "file://" + pathh;
+            path = Application.dataPath + "/StreamingAssets/Resources/info/";
+            pathdata = "file://" + path;
         }
 
         UnityWebRequest wwwData = UnityWebRequest.Get(pathdata + "LanguageData" + language + ".txt");

@@ -49,13 +49,13 @@ public class pinchzoomrotate : MonoBehaviour {
 	void Update () {
         if (Input.touchCount == 2) // proses double tap manipulasi size object terdapat di dalam blok ini
         {
-            Touch touches = Input.GetTouch(0);
-            Touch touches2 = Input.GetTouch(1);
-            Vector2 touchZeroLastFramePos = touches.position - touches.deltaPosition;
-            Vector2 touchOneLastFramePos = touches2.position - touches2.deltaPosition;
+            Touch touchZero = Input.GetTouch(0);
+            Touch touchOne = Input.GetTouch(1);
+            Vector2 touchZeroLastFramePos = touchZero.position - touchZero.deltaPosition;
+            Vector2 touchOneLastFramePos = touchOne.position - touchOne.deltaPosition;
 
             float prevMagnitude = (touchZeroLastFramePos - touchOneLastFramePos).magnitude;
-            float currentMagnitude = (touches.position - touches2.position).magnitude;
+            float currentMagnitude = (touchZero.position - touchOne.position).magnitude;
             float difference = prevMagnitude - currentMagnitude;
             singleTouch = false;
 
@@ -77,7 +77,7 @@ public class pinchzoomrotate : MonoBehaviour {
         // decides between rotating and scaling.
         if (Input.touchCount == 1 && !doubleTouch) // proses manipulasi rotasi object terdapat di dalam blok ini
         {
-            Touch touches = Input.GetTouch(0);
+            Touch touch = Input.GetTouch(0);
             jarakMove = 0;
             if (!singleTouch)
             {
@@ -85,7 +85,7 @@ public class pinchzoomrotate : MonoBehaviour {
                 TouchBegin = Input.GetTouch(0).position.x;
                 doubleTouch = false;
             }
-            if (touches.phase == TouchPhase.Moved)
+            if (touch.phase == TouchPhase.Moved)
             {
                 TouchMove = Input.GetTouch(0).position.x;
                 jarakMove = -(TouchBegin - TouchMove);
@@ -112,7 +112,7 @@ public class pinchzoomrotate : MonoBehaviour {
                         }
                 }
             }
-            if (touches.phase == TouchPhase.Ended)
+            if (touch.phase == TouchPhase.Ended)
             {
                 singleTouch = false;
             }

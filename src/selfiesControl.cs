@@ -204,13 +204,13 @@ public class selfiesControl : MonoBehaviour {
         {
             // Any touch gesture clears the static positioning flag.
             positioning = false;
-            Touch touches = Input.GetTouch(0);
-            Touch touches2 = Input.GetTouch(1);
-            Vector2 touchZeroLastFramePos = touches.position - touches.deltaPosition;
-            Vector2 touchOneLastFramePos = touches2.position - touches2.deltaPosition;
+            Touch touchZero = Input.GetTouch(0);
+            Touch touchOne = Input.GetTouch(1);
+            Vector2 touchZeroLastFramePos = touchZero.position - touchZero.deltaPosition;
+            Vector2 touchOneLastFramePos = touchOne.position - touchOne.deltaPosition;
 
             float prevMagnitude = (touchZeroLastFramePos - touchOneLastFramePos).magnitude;
-            float currentMagnitude = (touches.position - touches2.position).magnitude;
+            float currentMagnitude = (touchZero.position - touchOne.position).magnitude;
             float difference = prevMagnitude - currentMagnitude;
 
             // Pinch distance is divided by Screen.width / 200 using integer division. On a
@@ -232,14 +232,14 @@ public class selfiesControl : MonoBehaviour {
             // touches, and single-touch rotation is blocked until a finger lifts.
             if (!doubleTouch)
             {
-                doubleTouchBegin = (touches.position + touches2.position) / 2;
-                doubleTouchMove = (touches.position + touches2.position) / 2;
+                doubleTouchBegin = (touchZero.position + touchOne.position) / 2;
+                doubleTouchMove = (touchZero.position + touchOne.position) / 2;
                 doubleTouch = true;
                 singleTouch = false;
             }
-            if (touches.phase == TouchPhase.Moved && touches2.phase == TouchPhase.Moved)
+            if (touchZero.phase == TouchPhase.Moved && touchOne.phase == TouchPhase.Moved)
             {
-                doubleTouchMove = (touches.position + touches2.position) / 2;
+                doubleTouchMove = (touchZero.position + touchOne.position) / 2;
                 jarakPan = doubleTouchMove - doubleTouchBegin;
                 // The pan speed uses the midpoint shift since last frame, divided by Screen.width
                 // / 100 with integer division and multiplied by deltaTime. The result is then
@@ -263,10 +263,10 @@ public class selfiesControl : MonoBehaviour {
                 }
                 // The anchor moves to the current midpoint each frame, so panning is incremental
                 // and does not add up from the start of the gesture.
-                doubleTouchBegin = (touches.position + touches2.position) / 2;
+                doubleTouchBegin = (touchZero.position + touchOne.position) / 2;
             }
 
-            if (touches.phase == TouchPhase.Ended || touches2.phase == TouchPhase.Ended || touches.phase == TouchPhase.Canceled || touches2.phase == TouchPhase.Canceled)
+            if (touchZero.phase == TouchPhase.Ended || touchOne.phase == TouchPhase.Ended || touchZero.phase == TouchPhase.Canceled || touchOne.phase == TouchPhase.Canceled)
             {
                 doubleTouch = false;
             }
@@ -274,7 +274,7 @@ public class selfiesControl : MonoBehaviour {
 
         if (Input.touchCount == 1 && !doubleTouch) // proses manipulasi rotasi object terdapat di dalam blok ini
         {
-            Touch touches = Input.GetTouch(0);
+            Touch touch = Input.GetTouch(0);
             jarakMove = Vector2.zero;
             if (!singleTouch)
             {
@@ -282,7 +282,7 @@ public class selfiesControl : MonoBehaviour {
                 TouchBegin = Input.GetTouch(0).position;
                 doubleTouch = false;
             }
-            if (touches.phase == TouchPhase.Moved)
+            if (touch.phase == TouchPhase.Moved)
             {
                 TouchMove = Input.GetTouch(0).position;
                 // Horizontal drag spins objEdit3 around its local Y axis; vertical drag tilts
@@ -293,7 +293,7 @@ public class selfiesControl : MonoBehaviour {
                 objEdit.Rotate(jarakMove.y, 0, 0, Space.World);
                 positioning = false;
             }
-            if (touches.phase == TouchPhase.Ended)
+            if (touch.phase == TouchPhase.Ended)
             {
                 singleTouch = false;
             }

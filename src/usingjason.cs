@@ -102,10 +102,10 @@ public class usingjason : MonoBehaviour
         languagelistdata datalistlanguage = JsonUtility.FromJson<languagelistdata>(listdata.downloadHandler.text);
         listdata.Dispose();
 
-        int l1 = 0;
-        while (l1 < datalistlanguage.country.Length)
+        int i = 0;
+        while (i < datalistlanguage.country.Length)
         {
-            string lang = datalistlanguage.country[l1];
+            string lang = datalistlanguage.country[i];
             
             // Any entry containing "turki" maps to the file name "turkish", and the same rule is
             // repeated in all three loops.
@@ -126,12 +126,12 @@ public class usingjason : MonoBehaviour
             Save(handler.data, offlinethumbTexPath + "LanguageData" + lang + ".txt");
             getlangdata.Dispose();
 
-            l1++;
+            i++;
         }
-        l1 = 0;
-        while (l1 < datalistlanguage.country.Length)
+        i = 0;
+        while (i < datalistlanguage.country.Length)
         {
-            string lang = datalistlanguage.country[l1];
+            string lang = datalistlanguage.country[i];
 
             if (lang.Contains("turki")) 
             { 
@@ -154,14 +154,14 @@ public class usingjason : MonoBehaviour
                 getlangdata.Dispose();
             }
 
-            l1++;
+            i++;
         }
 
         //flag file path
-        l1 = 0;
-        while (l1 < datalistlanguage.country.Length)
+        i = 0;
+        while (i < datalistlanguage.country.Length)
         {
-            string lang = datalistlanguage.country[l1];
+            string lang = datalistlanguage.country[i];
 
             if (lang.Contains("turki"))
             {
@@ -180,7 +180,7 @@ public class usingjason : MonoBehaviour
             getlangdata.Dispose();
 
             yield return new WaitForEndOfFrame();
-            l1++;
+            i++;
 
         }
 

@@ -149,27 +149,27 @@ public class voiceover_Module_Script : MonoBehaviour {
 	}
 
 	private void GetFromSource(){
-		GameObject TGO = Resources.Load("default_vo_eng") as GameObject;
-		languageData Tobj = TGO.GetComponent<languageData>();
+		GameObject packObject = Resources.Load("default_vo_eng") as GameObject;
+		languageData pack = packObject.GetComponent<languageData>();
 		_DataVo.thrdGrade = null;
 		// The built-in English pack fills only the third-grade level; preeSchl stays null.
-		_DataVo.InsertData_ThrdGrade(Tobj.VoData.Length);
+		_DataVo.InsertData_ThrdGrade(pack.VoData.Length);
 		_DataVo.preeSchl = null;
 
-		for (int Lengthj = 0; Lengthj < Tobj.VoData.Length; Lengthj++) {
-			_DataVo.thrdGrade[Lengthj] = new ThrdGrade();
-			_DataVo.thrdGrade[Lengthj].Name = Tobj.VoData[Lengthj].Name;
-			if(Tobj.VoData[Lengthj] != null){
-				if(Tobj.VoData[Lengthj].TitleName_AC != null){
-					_DataVo.thrdGrade[Lengthj].TitleName_ThrdGrade = Tobj.VoData[Lengthj].TitleName_AC;
+		for (int j = 0; j < pack.VoData.Length; j++) {
+			_DataVo.thrdGrade[j] = new ThrdGrade();
+			_DataVo.thrdGrade[j].Name = pack.VoData[j].Name;
+			if(pack.VoData[j] != null){
+				if(pack.VoData[j].TitleName_AC != null){
+					_DataVo.thrdGrade[j].TitleName_ThrdGrade = pack.VoData[j].TitleName_AC;
 				}
-				if(Tobj.VoData[Lengthj].Desc_AC != null){
-					_DataVo.thrdGrade[Lengthj].Desc_ThrdGrade = Tobj.VoData[Lengthj].Desc_AC;
+				if(pack.VoData[j].Desc_AC != null){
+					_DataVo.thrdGrade[j].Desc_ThrdGrade = pack.VoData[j].Desc_AC;
 				}
 				// MD.ASAnimal must have at least as many entries as the pack, or this index goes
 				// out of range.
-				MD.ASAnimal[Lengthj].clip = null;
-				MD.ASAnimal[Lengthj].clip = Tobj.VoData[Lengthj].TitleName_AC;
+				MD.ASAnimal[j].clip = null;
+				MD.ASAnimal[j].clip = pack.VoData[j].TitleName_AC;
 			}
 		}
 		// Hides the third-grade unavailable marker and shows the pre-school one, since English has
@@ -181,7 +181,7 @@ public class voiceover_Module_Script : MonoBehaviour {
 		PlayerPrefs.SetInt("labeled",1);
 		_Variation = PlayerPrefs.GetInt("labeled");
 
-		Tobj = null;
+		pack = null;
 		downloading = false;
 		Resources.UnloadUnusedAssets ();
 		MD.menu[4].SetActive(false);
@@ -261,56 +261,56 @@ public class voiceover_Module_Script : MonoBehaviour {
 				yield return new WaitForEndOfFrame();
 				// The asset inside the bundle must carry the name in its original case, while the
 				// file on disk is lower-cased.
-				GameObject TGO = Instantiate(bundle.LoadAsset<GameObject>(nameFile));
-				languageData Tobj = TGO.GetComponent<languageData>();
+				GameObject packObject = Instantiate(bundle.LoadAsset<GameObject>(nameFile));
+				languageData pack = packObject.GetComponent<languageData>();
 				if(NameGradeContain[i].Contains("3rdGrade")){
 					_DataVo.thrdGrade = null;
-					_DataVo.InsertData_ThrdGrade(Tobj.VoData.Length);
+					_DataVo.InsertData_ThrdGrade(pack.VoData.Length);
 				} else if(NameGradeContain[i].Contains("PRE-SCHOOL")){
 					_DataVo.preeSchl = null;
-					_DataVo.InsertData_PreeSchl(Tobj.VoData.Length);
+					_DataVo.InsertData_PreeSchl(pack.VoData.Length);
 				}
 				yield return null;
-				for (int Lengthj = 0; Lengthj < Tobj.VoData.Length; Lengthj++) {
+				for (int j = 0; j < pack.VoData.Length; j++) {
 					if(NameGradeContain[i].Contains("3rdGrade")){
-						_DataVo.thrdGrade[Lengthj] = new ThrdGrade();
-						_DataVo.thrdGrade[Lengthj].Name = Tobj.VoData[Lengthj].Name;
-						if(Tobj.VoData[Lengthj] != null){
-							if(Tobj.VoData[Lengthj].TitleName_AC != null){
-								_DataVo.thrdGrade[Lengthj].TitleName_ThrdGrade = Tobj.VoData[Lengthj].TitleName_AC;
+						_DataVo.thrdGrade[j] = new ThrdGrade();
+						_DataVo.thrdGrade[j].Name = pack.VoData[j].Name;
+						if(pack.VoData[j] != null){
+							if(pack.VoData[j].TitleName_AC != null){
+								_DataVo.thrdGrade[j].TitleName_ThrdGrade = pack.VoData[j].TitleName_AC;
 							} else{
-								_DataVo.thrdGrade[Lengthj].TitleName_ThrdGrade = null;
+								_DataVo.thrdGrade[j].TitleName_ThrdGrade = null;
 							}
 
-							if(Tobj.VoData[Lengthj].Desc_AC != null){
-								_DataVo.thrdGrade[Lengthj].Desc_ThrdGrade = Tobj.VoData[Lengthj].Desc_AC;
+							if(pack.VoData[j].Desc_AC != null){
+								_DataVo.thrdGrade[j].Desc_ThrdGrade = pack.VoData[j].Desc_AC;
 							} else{
-								_DataVo.thrdGrade[Lengthj].Desc_ThrdGrade = null;
+								_DataVo.thrdGrade[j].Desc_ThrdGrade = null;
 							}
-							MD.ASAnimal[Lengthj].clip = null;
-							MD.ASAnimal[Lengthj].clip = Tobj.VoData[Lengthj].TitleName_AC;
+							MD.ASAnimal[j].clip = null;
+							MD.ASAnimal[j].clip = pack.VoData[j].TitleName_AC;
 						}
 					} else if(NameGradeContain[i].Contains("PRE-SCHOOL")){
-						_DataVo.preeSchl[Lengthj] = new PreeSchl();
-						_DataVo.preeSchl[Lengthj].Name = Tobj.VoData[Lengthj].Name;
-						if(Tobj.VoData[Lengthj] != null){
-							if(Tobj.VoData[Lengthj].TitleName_AC != null){
-								_DataVo.preeSchl[Lengthj].TitleName_PreeSchl = Tobj.VoData[Lengthj].TitleName_AC;
+						_DataVo.preeSchl[j] = new PreeSchl();
+						_DataVo.preeSchl[j].Name = pack.VoData[j].Name;
+						if(pack.VoData[j] != null){
+							if(pack.VoData[j].TitleName_AC != null){
+								_DataVo.preeSchl[j].TitleName_PreeSchl = pack.VoData[j].TitleName_AC;
 							} else{
-								_DataVo.preeSchl[Lengthj].TitleName_PreeSchl = null;
+								_DataVo.preeSchl[j].TitleName_PreeSchl = null;
 							}
 
-							if(Tobj.VoData[Lengthj].Desc_AC != null){
-								_DataVo.preeSchl[Lengthj].Desc_PreeSchl = Tobj.VoData[Lengthj].Desc_AC;
+							if(pack.VoData[j].Desc_AC != null){
+								_DataVo.preeSchl[j].Desc_PreeSchl = pack.VoData[j].Desc_AC;
 							} else{
-								_DataVo.preeSchl[Lengthj].Desc_PreeSchl = null;
+								_DataVo.preeSchl[j].Desc_PreeSchl = null;
 							}
 						}
 					}
 					// These run inside the loop, so the instance is destroyed after the first
-					// entry; later entries read Tobj after destruction.
-					Destroy(TGO);
-					Destroy(Tobj);
+					// entry; later entries read pack after destruction.
+					Destroy(packObject);
+					Destroy(pack);
 				}
 		        yield return null;
 				// Unload(false) keeps the loaded clips alive after the bundle is released.
