@@ -234,14 +234,14 @@ public class AnimalsAI3 : MonoBehaviour
             {
                 // Local x of the target decides the sidestep side: 2 degrees of turn and a 0.1
                 // unit step back each frame, not scaled by deltaTime.
-                Vector3 target1 = transform.InverseTransformPoint(target.position);
+                Vector3 localTarget = transform.InverseTransformPoint(target.position);
 
-                if (target1.x < 0.0)
+                if (localTarget.x < 0.0)
                 {
                     transform.Rotate(0, -2, 0);
                     transform.Translate(0, 0, -0.1f);
                 }
-                else if (target1.x > 0.0)
+                else if (localTarget.x > 0.0)
                 {
                     transform.Rotate(0, 2, 0);
                     transform.Translate(0, 0, -0.1f);

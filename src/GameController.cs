@@ -211,10 +211,10 @@ public class GameController : MonoBehaviour
         // The division is in integers before the float conversion. With 15 questions and 3 stars
         // it gives 5, so 10 right answers show 2 stars. An empty _Star array throws
         // DivideByZeroException here.
-        float totalStarForEachQuestion = _DefaultNumQuestion / _Star.Length;
-        int numShowedStar = (int)(_NumTrueAnswer / totalStarForEachQuestion);
+        float questionsPerStar = _DefaultNumQuestion / _Star.Length;
+        int numShowedStar = (int)(_NumTrueAnswer / questionsPerStar);
 
-        Debug.Log("Num Showed Star " + _NumTrueAnswer + " - " + totalStarForEachQuestion + " - " + numShowedStar);
+        Debug.Log("Num Showed Star " + _NumTrueAnswer + " - " + questionsPerStar + " - " + numShowedStar);
 
         for (int i = 0; i < _Star.Length; i++)
         {

@@ -91,23 +91,23 @@ public class QuestionController : MonoBehaviour
             {
                 // The old entry is kept because the new object copies Answer, Image and IdContent
                 // from it.
-                QuestionData _newdata = _QuestionsDataGrade1_3[k];
-                Debug.Log(_data.data[i].name.ToLower() + "=" + _newdata.Answer.ToLower());
+                QuestionData _olddata = _QuestionsDataGrade1_3[k];
+                Debug.Log(_data.data[i].name.ToLower() + "=" + _olddata.Answer.ToLower());
                 // Matches the file entry's name to Answer, ignoring case. IdContent picks which
                 // list_quest item supplies the clue and the question, so it must be within that
                 // list's range.
-                if (_data.data[i].name.ToLower() == _newdata.Answer.ToLower())
+                if (_data.data[i].name.ToLower() == _olddata.Answer.ToLower())
                 {
 
                     // Entries are replaced inside the same array, so holders of this array
                     // reference, as GameController after SetGrade, see the new text. HasShown is
                     // not copied and starts at its default.
                     _QuestionsDataGrade1_3[k] = new QuestionData();
-                    _QuestionsDataGrade1_3[k].Name = _data.data[i].list_quest[_newdata.IdContent].qlue;
-                    _QuestionsDataGrade1_3[k].Answer = _newdata.Answer;
-                    _QuestionsDataGrade1_3[k].Image = _newdata.Image;
-                    _QuestionsDataGrade1_3[k].IdContent = _newdata.IdContent;
-                    _QuestionsDataGrade1_3[k].Description = _data.data[i].list_quest[_newdata.IdContent].question;
+                    _QuestionsDataGrade1_3[k].Name = _data.data[i].list_quest[_olddata.IdContent].qlue;
+                    _QuestionsDataGrade1_3[k].Answer = _olddata.Answer;
+                    _QuestionsDataGrade1_3[k].Image = _olddata.Image;
+                    _QuestionsDataGrade1_3[k].IdContent = _olddata.IdContent;
+                    _QuestionsDataGrade1_3[k].Description = _data.data[i].list_quest[_olddata.IdContent].question;
 
                 }
 

@@ -17,7 +17,7 @@ public class TextUI : MonoBehaviour
     [SerializeField] private GUIStyle arabicStyle;
     textData _textData;
 
-    string _CurentLanguage;
+    string _CurrentLanguage;
     string _QData;
     string textTmpUi;
 
@@ -31,9 +31,9 @@ public class TextUI : MonoBehaviour
         // Without a stored language, english is used.
         if (PlayerPrefs.GetString("Language") != "")
         {
-            _CurentLanguage = PlayerPrefs.GetString("Language");
+            _CurrentLanguage = PlayerPrefs.GetString("Language");
         }
-        else { _CurentLanguage = "english"; }
+        else { _CurrentLanguage = "english"; }
 
 
         string pathfordownload;
@@ -60,7 +60,7 @@ public class TextUI : MonoBehaviour
         }
 
         // For english this requests LanguageDataenglish.txt.
-        UnityWebRequest getlangdata = UnityWebRequest.Get(downloadpathadd + "LanguageData" + _CurentLanguage + ".txt");
+        UnityWebRequest getlangdata = UnityWebRequest.Get(downloadpathadd + "LanguageData" + _CurrentLanguage + ".txt");
         yield return getlangdata.SendWebRequest();
         if (!getlangdata.isNetworkError && !getlangdata.isHttpError)
         {

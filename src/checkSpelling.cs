@@ -252,36 +252,36 @@ public class checkSpelling : MonoBehaviour, IHasChanged
                 Transform item = Instantiate(slotObj[0]);
                 item.SetParent(PanelGame[1]);
                 item.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                char animalName = charList[i];
+                char letter = charList[i];
                 // Letters A-Z get a fixed colour 0-6, repeating every seven letters. Any other
                 // character, such as an accented or non-Latin letter, keeps a random colour 0-5,
                 // so puzzleObj needs 7 entries.
                 int puzzleColor = UnityEngine.Random.Range(0, 6);
-                if (animalName == 'A' || animalName == 'H' || animalName == 'O' || animalName == 'V')
+                if (letter == 'A' || letter == 'H' || letter == 'O' || letter == 'V')
                 {
                     puzzleColor = 0;
                 }
-                if (animalName == 'B' || animalName == 'I' || animalName == 'P' || animalName == 'W')
+                if (letter == 'B' || letter == 'I' || letter == 'P' || letter == 'W')
                 {
                     puzzleColor = 1;
                 }
-                if (animalName == 'C' || animalName == 'J' || animalName == 'Q' || animalName == 'X')
+                if (letter == 'C' || letter == 'J' || letter == 'Q' || letter == 'X')
                 {
                     puzzleColor = 2;
                 }
-                if (animalName == 'D' || animalName == 'K' || animalName == 'R' || animalName == 'Y')
+                if (letter == 'D' || letter == 'K' || letter == 'R' || letter == 'Y')
                 {
                     puzzleColor = 3;
                 }
-                if (animalName == 'E' || animalName == 'L' || animalName == 'S' || animalName == 'Z')
+                if (letter == 'E' || letter == 'L' || letter == 'S' || letter == 'Z')
                 {
                     puzzleColor = 4;
                 }
-                if (animalName == 'F' || animalName == 'M' || animalName == 'T')
+                if (letter == 'F' || letter == 'M' || letter == 'T')
                 {
                     puzzleColor = 5;
                 }
-                if (animalName == 'G' || animalName == 'N' || animalName == 'U')
+                if (letter == 'G' || letter == 'N' || letter == 'U')
                 {
                     puzzleColor = 6;
                 }

@@ -69,16 +69,16 @@ public class streamAudio : MonoBehaviour
         checkrunning = true ; 
 
     soundexist = false;
-    UnityWebRequest checkaudio = UnityWebRequest.Get(url);
-    yield return checkaudio.SendWebRequest();
+    UnityWebRequest checkRequest = UnityWebRequest.Get(url);
+    yield return checkRequest.SendWebRequest();
 
-    if (checkaudio.error == null) {  
+    if (checkRequest.error == null) {  
         
       // The server reply text containing "File not exist" means no clip; otherwise it holds a JSON
       // link to a WAV.
-      if ( checkaudio.downloadHandler.text.Contains("File not exist")==false ) {
+      if ( checkRequest.downloadHandler.text.Contains("File not exist")==false ) {
 
-           streamAudio.audiolink dataaudio = JsonUtility.FromJson<audiolink>(checkaudio.downloadHandler.text);
+           streamAudio.audiolink dataaudio = JsonUtility.FromJson<audiolink>(checkRequest.downloadHandler.text);
            www = UnityWebRequestMultimedia.GetAudioClip(dataaudio.link, AudioType.WAV);
                 yield return www.SendWebRequest();
                 if (www.error == null) {
