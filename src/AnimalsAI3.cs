@@ -67,35 +67,35 @@ public class AnimalsAI3 : MonoBehaviour
 
         // Each animalType maps to one food slot in MainData.foodActive and data.foodObj; types not
         // listed here never react to food.
-        if (animalType == 12)
+        if (animalType == (int)MainData.Animals.monkey)
         {
             currentBaseState = anim.GetCurrentAnimatorStateInfo(0);
 
-            // When both food slots 0 and 8 are active, slot 0 wins.
-            if ((MainData.foodActive[0] && detected) || (MainData.foodActive[8] && detected))
+            // When both banana and banana2 are active, banana wins.
+            if ((MainData.foodActive[(int)MainData.Foods.banana] && detected) || (MainData.foodActive[(int)MainData.Foods.banana2] && detected))
             {
      
                 // While the banana-eating state plays, the animal is left alone so that animation
                 // is not cut short.
-                if (animalType != 12 || currentBaseState.fullPathHash != makanPisang)
+                if (animalType != (int)MainData.Animals.monkey || currentBaseState.fullPathHash != makanPisang)
                 {
-                    if (MainData.foodActive[0] && !MainData.foodActive[8])
+                    if (MainData.foodActive[(int)MainData.Foods.banana] && !MainData.foodActive[(int)MainData.Foods.banana2])
                     {
-                        lookAndMove(data.foodObj[0].transform);
+                        lookAndMove(data.foodObj[(int)MainData.Foods.banana].transform);
                     }
-                    else if (MainData.foodActive[8] && !MainData.foodActive[0])
+                    else if (MainData.foodActive[(int)MainData.Foods.banana2] && !MainData.foodActive[(int)MainData.Foods.banana])
                     {
-                        lookAndMove(data.foodObj[8].transform);
+                        lookAndMove(data.foodObj[(int)MainData.Foods.banana2].transform);
                     }
-                    else if (MainData.foodActive[8] && MainData.foodActive[0])
+                    else if (MainData.foodActive[(int)MainData.Foods.banana2] && MainData.foodActive[(int)MainData.Foods.banana])
                     {
-                        lookAndMove(data.foodObj[0].transform);
+                        lookAndMove(data.foodObj[(int)MainData.Foods.banana].transform);
                     }
                 }
             }
             else
             {
-                if (animalType != 12 || currentBaseState.fullPathHash != makanPisang)
+                if (animalType != (int)MainData.Animals.monkey || currentBaseState.fullPathHash != makanPisang)
                 {
                     backtoPosition();
                 }
@@ -103,82 +103,82 @@ public class AnimalsAI3 : MonoBehaviour
 
         }
 
-        else if (animalType == 16)
+        else if (animalType == (int)MainData.Animals.queenBee)
         {
             // Unlike the other types, this one does not require detected before moving to its
             // food.
-            if (MainData.foodActive[1])
+            if (MainData.foodActive[(int)MainData.Foods.flower])
             {
-                lookAndMove(data.foodObj[1].transform);
+                lookAndMove(data.foodObj[(int)MainData.Foods.flower].transform);
             }
             else
             {
                 backtoPosition();
             }
         }
-        else if (animalType == 18)
+        else if (animalType == (int)MainData.Animals.snake)
         {
-            if (MainData.foodActive[2] && detected)
+            if (MainData.foodActive[(int)MainData.Foods.mouse] && detected)
             {
-                lookAndMove(data.foodObj[2].transform);
+                lookAndMove(data.foodObj[(int)MainData.Foods.mouse].transform);
             }
             else
             {
                 backtoPosition();
             }
         }
-        else if (animalType == 5)
+        else if (animalType == (int)MainData.Animals.frog)
         {
-            // Type 5 reads the state here because lookAndMove and backtoPosition test its ground,
+            // The frog reads the state here because lookAndMove and backtoPosition test its ground,
             // diam, diam1 and makan states before turning or moving.
             currentBaseState = anim.GetCurrentAnimatorStateInfo(0);
-            if (MainData.foodActive[3] && detected)
+            if (MainData.foodActive[(int)MainData.Foods.mosquito] && detected)
             {
-                lookAndMove(data.foodObj[3].transform);
+                lookAndMove(data.foodObj[(int)MainData.Foods.mosquito].transform);
             }
             else
             {
                 backtoPosition();
             }
         }
-        else if (animalType == 1 || animalType == 3 || animalType == 11 || animalType == 21)
+        else if (animalType == (int)MainData.Animals.bear || animalType == (int)MainData.Animals.dog || animalType == (int)MainData.Animals.lion || animalType == (int)MainData.Animals.vulture)
         {
-            if (MainData.foodActive[4] && detected)
+            if (MainData.foodActive[(int)MainData.Foods.meat] && detected)
             {
-                lookAndMove(data.foodObj[4].transform);
+                lookAndMove(data.foodObj[(int)MainData.Foods.meat].transform);
             }
             else
             {
                 backtoPosition();
             }
         }
-        else if (animalType == 0 || animalType == 6 || animalType == 10 || animalType == 8)
+        else if (animalType == (int)MainData.Animals.ant || animalType == (int)MainData.Animals.giraffe || animalType == (int)MainData.Animals.kangaroo || animalType == (int)MainData.Animals.iguana)
         {
-            if (MainData.foodActive[5] && detected)
+            if (MainData.foodActive[(int)MainData.Foods.leaf] && detected)
             {
-                lookAndMove(data.foodObj[5].transform);
+                lookAndMove(data.foodObj[(int)MainData.Foods.leaf].transform);
             }
             else
             {
                 backtoPosition();
             }
         }
-        else if (animalType == 17)
+        else if (animalType == (int)MainData.Animals.rabbit)
         {
-            if (MainData.foodActive[6] && detected)
+            if (MainData.foodActive[(int)MainData.Foods.carrot] && detected)
             {
-                lookAndMove(data.foodObj[6].transform);
+                lookAndMove(data.foodObj[(int)MainData.Foods.carrot].transform);
             }
             else
             {
                 backtoPosition();
             }
         }
-        else if (animalType == 2 || animalType == 4 || animalType == 7 || animalType == 15 || animalType == 20 || animalType == 24 || animalType == 25)
+        else if (animalType == (int)MainData.Animals.cow || animalType == (int)MainData.Animals.elephant || animalType == (int)MainData.Animals.horse || animalType == (int)MainData.Animals.pig || animalType == (int)MainData.Animals.urial || animalType == (int)MainData.Animals.yak || animalType == (int)MainData.Animals.zebra)
         {
-            if (MainData.foodActive[7] && detected)
+            if (MainData.foodActive[(int)MainData.Foods.grass] && detected)
             {
-                lookAndMove(data.foodObj[7].transform);
+                lookAndMove(data.foodObj[(int)MainData.Foods.grass].transform);
             }
             else
             {
@@ -196,7 +196,7 @@ public class AnimalsAI3 : MonoBehaviour
         target.position = foodItem.position;
         if (Vector3.Distance(_transform.position, foodItem.position) < distance)
         {
-            if (animalType != 12 || currentBaseState.fullPathHash != makanPisang)
+            if (animalType != (int)MainData.Animals.monkey || currentBaseState.fullPathHash != makanPisang)
             {
                 anim.SetBool("eat", true);
                 anim.SetBool("walk", false);
@@ -205,8 +205,8 @@ public class AnimalsAI3 : MonoBehaviour
 
             if (!rayObj.frontFood)
             {
-                // For type 5, turning is held off while it is in a ground, rest or eating state.
-                if(animalType != 5 || (currentBaseState.fullPathHash != ground && currentBaseState.fullPathHash != diam && currentBaseState.fullPathHash != diam1 && currentBaseState.fullPathHash != makan))
+                // For the frog, turning is held off while it is in a ground, rest or eating state.
+                if(animalType != (int)MainData.Animals.frog || (currentBaseState.fullPathHash != ground && currentBaseState.fullPathHash != diam && currentBaseState.fullPathHash != diam1 && currentBaseState.fullPathHash != makan))
                 {
                     // LookRotation uses self minus target, so the model's forward axis is taken to
                     // face away from the food.
@@ -223,7 +223,7 @@ public class AnimalsAI3 : MonoBehaviour
 
             if (!rayObj.frontEnemy)
             {
-                if(animalType != 5 || (currentBaseState.fullPathHash != ground && currentBaseState.fullPathHash != diam && currentBaseState.fullPathHash != diam1 && currentBaseState.fullPathHash != makan))
+                if(animalType != (int)MainData.Animals.frog || (currentBaseState.fullPathHash != ground && currentBaseState.fullPathHash != diam && currentBaseState.fullPathHash != diam1 && currentBaseState.fullPathHash != makan))
                 {
                     Quaternion targetRotation = Quaternion.LookRotation(_transform.position - target.position);
                     _transform.rotation = Quaternion.Slerp(_transform.rotation, targetRotation, Time.deltaTime * rotationSpeed);
@@ -268,7 +268,7 @@ public class AnimalsAI3 : MonoBehaviour
                 detected = false;
             }
 
-            if (animalType != 5 || (currentBaseState.fullPathHash != ground && currentBaseState.fullPathHash != diam && currentBaseState.fullPathHash != diam1 && currentBaseState.fullPathHash != makan))
+            if (animalType != (int)MainData.Animals.frog || (currentBaseState.fullPathHash != ground && currentBaseState.fullPathHash != diam && currentBaseState.fullPathHash != diam1 && currentBaseState.fullPathHash != makan))
             {
                 diffRotation = Quaternion.LookRotation(_transform.position - basePos.position);
                 _transform.rotation = Quaternion.Slerp(_transform.rotation, diffRotation, Time.deltaTime * rotationSpeed);
@@ -281,7 +281,7 @@ public class AnimalsAI3 : MonoBehaviour
         }
         else
         {
-            if (animalType != 12 || currentBaseState.fullPathHash != makanPisang)
+            if (animalType != (int)MainData.Animals.monkey || currentBaseState.fullPathHash != makanPisang)
             {
                 anim.SetBool("idle", true);
                 anim.SetBool("walk", false);
