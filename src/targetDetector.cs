@@ -1,7 +1,7 @@
 using UnityEngine;
 /// <summary>
-/// Drives the detected flag on the AnimalsAI3 under each child's first child. animalType 0 drives
-/// the first three children; any other value drives only the first.
+/// Drives the detected flag on the AnimalsAI3 under each child's first child. The ants drive
+/// the first three children; any other type drives only the first.
 /// </summary>
 public class targetDetector : MonoBehaviour
 {
@@ -12,9 +12,9 @@ public class targetDetector : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        if (animalType==0)
+        if (animalType == (int)MainData.Animals.ant)
         {
-            // For animalType 0, three children are required, each with a child that holds
+            // For the ants, three children are required, each with a child that holds
             // AnimalsAI3.
             AI2 = transform.GetChild(1).GetChild(0).GetComponent<AnimalsAI3>();
             AI3 = transform.GetChild(2).GetChild(0).GetComponent<AnimalsAI3>();
@@ -30,7 +30,7 @@ public class targetDetector : MonoBehaviour
     {
         if (other.gameObject.tag == "food")
         {
-            if (animalType==0)
+            if (animalType == (int)MainData.Animals.ant)
             {
                 AI2.detected = true;
                 AI3.detected = true;
@@ -42,7 +42,7 @@ public class targetDetector : MonoBehaviour
     {
         if (other.gameObject.tag == "food")
         {
-            if (animalType == 0 )
+            if (animalType == (int)MainData.Animals.ant)
             {
                 AI2.detected = false;
                 AI3.detected = false;
