@@ -77,22 +77,22 @@ public class MainDataAnimal : MonoBehaviour {
         {
            // On Android and iOS the files are read from persistentDataPath. The path is
            // URI-escaped, so a space in it becomes %20.
-           dafaultpathdata = System.Uri.EscapeUriString(Application.persistentDataPath + "/" + "Resources" + "/" + "info" + "/");
+           dafaultpathdata = System.Uri.EscapeUriString(Application.persistentDataPath + "/Resources/info/");
             getdefaultdata = System.Uri.EscapeUriString("file://" + dafaultpathdata);
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            dafaultpathdata = System.Uri.EscapeUriString(Application.persistentDataPath + "/" + "Resources" + "/" + "info" + "/");
+            dafaultpathdata = System.Uri.EscapeUriString(Application.persistentDataPath + "/Resources/info/");
             getdefaultdata = System.Uri.EscapeUriString("file://"+dafaultpathdata);
         }
         else if (Application.platform == RuntimePlatform.WindowsPlayer)
         {
-            dafaultpathdata = Application.dataPath + "/" + "Data" + "/" + "StreamingAssets" + "/" + "Resources" + "/" + "info" + "/";
+            dafaultpathdata = Application.dataPath + "/Data/StreamingAssets/Resources/info/";
             getdefaultdata = "file:" + dafaultpathdata;
         }
         else
         {
-            dafaultpathdata = Application.dataPath + "/" + "StreamingAssets" + "/" + "Resources" + "/" + "info" + "/";
+            dafaultpathdata = Application.dataPath + "/StreamingAssets/Resources/info/";
             getdefaultdata = "file://" + dafaultpathdata;
         }
 	}
